@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class M6AnimControl : MonoBehaviour
+{
+
+    public int SpiderManIndex = 1;
+
+    public void AddIndex()
+    {
+        SpiderManIndex = ((SpiderManIndex += 1) % 4);
+        
+        Debug.Log("SpiderManIndex      " + SpiderManIndex);
+    }
+}

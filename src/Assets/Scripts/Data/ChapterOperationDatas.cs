@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ChapterOperationDatas
+{
+    public OperationBase[] m_ChapterOperationDatas;
+}
