@@ -189,7 +189,7 @@ public class UIRoot : MonoBehaviour
         NorvarioSDK.Instance.Init(Instance.m_Canvas, IAPTYPE.VIVO, true);
         BuglyAgent.ConfigDebugMode(false);
         BuglyAgent.InitWithAppId("YOUR_BUGLY_APP_ID");
-        DelayCallAction.Instance.DelayStart(2f, () =>
+        CoroutineManager.Instance.DelayStart(2f, () =>
         {
             BuglyAgent.EnableExceptionHandler();
             BuglyAgent.PrintLog(LogSeverity.LogInfo, "Init the bugly sdk");

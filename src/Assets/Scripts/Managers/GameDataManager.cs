@@ -267,7 +267,7 @@ public static class GameDataManager
             m_SettingDic = TmpData.ToDictionary();
         }
     }
-    public static string GetSetttingData(string Key, string defaultValue = "")
+    public static string GetSetttingData(string Key, string defaultValue)
     {
         string Result;
         if (m_SettingDic.TryGetValue(Key, out Result))
@@ -343,7 +343,7 @@ public static class GameDataManager
         }
     }
 
-    public static string GetCollectData(string Key, string defaultValue = "")
+    public static string GetCollectData(string Key, string defaultValue)
     {
         string Result;
         if (m_CollectDic.TryGetValue(Key, out Result))

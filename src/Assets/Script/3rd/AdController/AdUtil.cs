@@ -233,7 +233,7 @@ public class AdUtil : MonoBehaviour
         Dictionary<string, string> data = null;
         try
         {
-            data = JsonUtility.FromJson<Dictionary<string, string>>(FileUtils.ReadFile("AdSetting"));
+            data = JsonUtility.FromJson<Dictionary<string, string>>(FileManager.ReadFile("AdSetting"));
         }
         catch (Exception ex)
         {
@@ -274,7 +274,7 @@ public class AdUtil : MonoBehaviour
                 m_AdSettingDic.Add("BuyAd", value ? value.ToString() : string.Empty);
             }
             string saveStr = JsonUtility.ToJson(new Dictionary<string, string>(m_AdSettingDic));
-            FileUtils.WriteFile("AdSetting", saveStr);
+            FileManager.WriteFile("AdSetting", saveStr);
         }
     }
     public void ShowRectBanner()
@@ -922,7 +922,7 @@ public class AdUtil : MonoBehaviour
         Debug.Log("admob插页关闭");
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(10, delegate
+            CoroutineManager.Instance.DelayStart(10, delegate
                 {
                     LoadAdmobInter();
                 });
@@ -935,7 +935,7 @@ public class AdUtil : MonoBehaviour
         Debug.Log("admob插页加载失败");
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(20, delegate
+            CoroutineManager.Instance.DelayStart(20, delegate
             {
                 LoadAdmobInter();
             });
@@ -959,7 +959,7 @@ public class AdUtil : MonoBehaviour
     {
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(30, delegate
+            CoroutineManager.Instance.DelayStart(30, delegate
             {
                 m_MobRectBanner.LoadAd(CreateAdRequest());
             });
@@ -986,7 +986,7 @@ public class AdUtil : MonoBehaviour
         IsBottomBannerInitOk = false;
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(31, delegate
+            CoroutineManager.Instance.DelayStart(31, delegate
             {
                 m_MobBannerView.LoadAd(CreateAdRequest());
             });
@@ -1004,7 +1004,7 @@ public class AdUtil : MonoBehaviour
         isLoadAdmobVideoAd = false;
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(10, delegate
+            CoroutineManager.Instance.DelayStart(10, delegate
             {
                 RequestRewardBasedVideo();
             });
@@ -1018,7 +1018,7 @@ public class AdUtil : MonoBehaviour
         isLoadAdmobVideoAd = false;
         callbackQueue.Enqueue(delegate
         {
-            DelayCallAction.Instance.DelayStart(20, delegate
+            CoroutineManager.Instance.DelayStart(20, delegate
             {
                 //加载失败请求一下
                 RequestRewardBasedVideo();
@@ -1040,7 +1040,7 @@ public class AdUtil : MonoBehaviour
                 handleFinished(true);
             }
             handleFinished = null;
-            DelayCallAction.Instance.DelayStart(10, delegate
+            CoroutineManager.Instance.DelayStart(10, delegate
             {
                 RequestRewardBasedVideo();
             });

@@ -3,7 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class Cat2: MonoBehaviour
+public class Cat: MonoBehaviour
 {
 	public PlayFrameBySprites m_PlayFrame;
 
@@ -22,6 +22,12 @@ public class Cat2: MonoBehaviour
 				endCall();
 			}
 		});
+	}
+
+	public void RunStop()
+	{
+		this.m_RectTransform.DOPause();
+		this.m_PlayFrame.Stop();
 	}
 
 	public void ChangeSprite(string AB_SpriteName)

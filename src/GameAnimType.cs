@@ -1,0 +1,6 @@
+// 图片切换动画类型
+public enum GameAnimType
+{
+    PlayOnce,
+    ShortLoop,
+}

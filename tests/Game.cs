@@ -1,0 +1,52 @@
+// Boots the game for a test the way the Player does: a fresh scene and a fresh persistent-data folder,
+// the Main Camera and the GameManager object, then frames until the start window shows.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game
+{
+    public static void Boot(string dataPath = null)
+    {
+        Host.Reset();
+        Host.PersistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        GameObject camera = new GameObject("Main Camera");
+        Host.SetTag(camera, "MainCamera");
+        camera.AddComponent<Camera>();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        Host.Run(3);
+    }
+
+    /// <summary>Boots, starts the level as the start window does, and lets it open.</summary>
+    public static T Play<T>(MissionName mission) where T : MissionBase
+    {
+        Boot();
+        GameManager.Instance.StartMission(mission);
+        Host.Run(1);
+        return (T)MissionManager.Instance.m_MissionNow;
+    }
+
+    public static W Window<W>(WindowName name) where W : WindowBase => WindowManager.Instance.GetWindow<W>(name);
+
+    public static Window_Bag Bag => Window<Window_Bag>(WindowName.Window_Bag);
+
+    /// <summary>The result window is open as success.</summary>
+    public static void AssertSuccess()
+    {
+        Window_Result result = Window<Window_Result>(WindowName.Window_Result);
+        Assert.True(result != null && result.gameObject.activeInHierarchy, "result window not open");
+        Assert.True(result.m_ResultGos[0].activeSelf, "result is not success");
+    }
+
+    /// <summary>The result window is open as failure, showing that failure.</summary>
+    public static void AssertFail(int index)
+    {
+        Window_Result result = Window<Window_Result>(WindowName.Window_Result);
+        Assert.True(result != null && result.gameObject.activeInHierarchy, "result window not open");
+        Assert.True(result.m_ResultGos[1].activeSelf, "result is not failure");
+        Assert.True(result.m_FailAnim[index].activeSelf, "failure " + index + " not shown");
+    }
+}
