@@ -29,13 +29,17 @@ public class Levels1Tests
     {
         Mission16 m = Game.Play<Mission16>(MissionName.Mission1);
         Guide guide = UIRoot.Instance.m_Guide;
-        for (int i = 0; i < 3; i++) { Assert.True(guide.gameObject.activeInHierarchy); guide.Btn_Click(); Host.Run(0.1f); }
+        Assert.True(guide.gameObject.activeInHierarchy);
+        Assert.Equal(LanguageManager.Instance.GetText("180"), guide.m_Text.text);
+        guide.Btn_Click();
+        BagItem item = Give("BagM1Item2");
+        Assert.Equal(LanguageManager.Instance.GetText("181"), guide.m_Text.text);
+        guide.Btn_Click();
+        item.Btn_ItemClick();
+        Assert.Equal(LanguageManager.Instance.GetText("182"), guide.m_Text.text);
+        guide.Btn_Click();
         Assert.False(guide.gameObject.activeInHierarchy);
         Assert.True(GameDataManager.GetSetttingData("HasGuide", false));
-        m.Btn_Man();
-        Host.Run(4);
-        Assert.Null(Game.Window<Window_Result>(WindowName.Window_Result));
-        Use("BagM1Item2");
         m.Btn_Man();
         Host.Run(4);
         Won(1);
@@ -50,6 +54,10 @@ public class Levels1Tests
         Use("BagM2Item5"); m.Btn_GiveItem();
         Assert.True(Game.Bag.ConatinsItem("BagM2Item4"));
         Assert.True(m.ManHelmet[2].color.a == 1 && m.ManHelmet[1].color.a == 0);
+        m.Btn_GiveItem();
+        Assert.True(Game.Bag.ConatinsItem("BagM2Item5") && m.ManHelmet[0].color.a == 1);
+        Host.Run(0.6f);
+        Select("BagM2Item5"); m.Btn_GiveItem();
         Use("BagM2Item2"); m.Btn_Man();
         Host.Run(3.5f);
         Won(2);
