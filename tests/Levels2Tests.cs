@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+
+public class Levels2Tests
+{
+    static Window_Bag Bag => Game.Bag;
+
+    // Gives the item (a pick-up) then clicks its bag slot.
+    static void Select(string item)
+    {
+        Bag.GetItem(GameDataManager.GetItemInfo(item));
+        Host.Run(1);
+        Pick(item);
+    }
+
+    static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+
+    // Clicks the bag slot holding that item.
+    static void Pick(string item)
+    {
+        foreach (Transform t in Host.Children(Bag.m_VerticalTrans))
+        {
+            BagItem it = t.GetComponent<BagItem>();
+            if (t.gameObject.activeSelf && it.m_Info != null && it.m_Info.m_ItemName == item) { it.Btn_ItemClick(); return; }
+        }
+        Assert.Fail(item + " not in the bag");
+    }
+
+    [Fact]
+    public void Level7HelmetWinsAndYellowHelmetFails()
+    {
+        Mission2 m = Game.Play<Mission2>(MissionName.Mission7);
+        Host.Run(2.5f);
+        Select("BagM2Item3");
+        m.Btn_Watermelon();
+        m.Btn_Watermelon();
+        Host.Run(1);
+        Pick("BagM2Item1");
+        m.Btn_Man();
+        Select("BagM2Item2");
+        m.Btn_Man();
+        Host.Run(4);
+        Game.AssertSuccess();
+        Assert.Equal(7, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission2>(MissionName.Mission7);
+        Host.Run(2.5f);
+        Select("BagM2Item2");
+        m.Btn_Man();
+        Host.Run(3);
+        Game.AssertFail(3);
+        Assert.True(GameDataManager.GetCollectData("CollectM7Fail2", false));
+        NoErrors();
+    }
+}
