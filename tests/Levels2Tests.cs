@@ -53,4 +53,31 @@ public class Levels2Tests
         Assert.True(GameDataManager.GetCollectData("CollectM7Fail2", false));
         NoErrors();
     }
+
+    [Fact]
+    public void Level8WeatherIceAndUmbrellaWinsAndNoUmbrellaFails()
+    {
+        Mission3 m = Game.Play<Mission3>(MissionName.Mission8);
+        Host.Run(2.5f);
+        m.transform.Find("BtnWeather").GetComponent<OperationGet>().OnPointerClick(null);
+        Select("BagM3Item1");
+        m.Btn_Man();
+        Select("BagM3Item3");
+        m.Btn_Man();
+        Select("BagM3Item4");
+        m.Btn_Man();
+        Host.Run(3);
+        Game.AssertSuccess();
+        Assert.Equal(8, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission3>(MissionName.Mission8);
+        Host.Run(2.5f);
+        Select("BagM3Item4");
+        m.Btn_Man();
+        Host.Run(3.5f);
+        Game.AssertFail(6);
+        Assert.True(GameDataManager.GetCollectData("CollectM8Fail3", false));
+        NoErrors();
+    }
 }
