@@ -80,4 +80,27 @@ public class Levels2Tests
         Assert.True(GameDataManager.GetCollectData("CollectM8Fail3", false));
         NoErrors();
     }
+
+    [Fact]
+    public void Level9BothCarsAwayWinsAndPlantFails()
+    {
+        Mission25 m = Game.Play<Mission25>(MissionName.Mission9);
+        Host.Run(2.5f);
+        Select("BagM6Item3");
+        m.Btn_Car(1);
+        Select("BagM6Item3");
+        m.Btn_Car(2);
+        Host.Run(5);
+        Game.AssertSuccess();
+        Assert.Equal(9, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission25>(MissionName.Mission9);
+        Host.Run(2.5f);
+        m.Btn_Plant(2);
+        Host.Run(3);
+        Game.AssertFail(21);
+        Assert.True(GameDataManager.GetCollectData("CollectM9Fail2", false));
+        NoErrors();
+    }
 }
