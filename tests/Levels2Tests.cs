@@ -103,4 +103,27 @@ public class Levels2Tests
         Assert.True(GameDataManager.GetCollectData("CollectM9Fail2", false));
         NoErrors();
     }
+
+    [Fact]
+    public void Level10SmokingPorterLetsThroughAndWindowDropFails()
+    {
+        Mission21 m = Game.Play<Mission21>(MissionName.Mission10);
+        Host.Run(2.5f);
+        Select("BagM11Item2");
+        m.Btn_Porter();
+        m.Btn_Door();
+        Host.Run(1);
+        Game.AssertSuccess();
+        Assert.Equal(10, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission21>(MissionName.Mission10);
+        Host.Run(2.5f);
+        m.Btn_OnTree();
+        m.Btn_Window();
+        Host.Run(4);
+        Game.AssertFail(11);
+        Assert.True(GameDataManager.GetCollectData("CollectM10Fail2", false));
+        NoErrors();
+    }
 }
