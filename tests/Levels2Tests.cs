@@ -126,4 +126,27 @@ public class Levels2Tests
         Assert.True(GameDataManager.GetCollectData("CollectM10Fail2", false));
         NoErrors();
     }
+
+    [Fact]
+    public void Level11StairsToFourThenLiftWinsAndEarlyLiftFails()
+    {
+        Mission26 m = Game.Play<Mission26>(MissionName.Mission11);
+        Host.Run(2.5f);
+        for (int i = 0; i < 3; i++) { m.Btn_UpFloor(); Host.Run(1.1f); }
+        m.PopElevator.Btn_Open();
+        m.Btn_ElevatorButton(12);
+        Host.Run(3.5f);
+        Game.AssertSuccess();
+        Assert.Equal(11, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission26>(MissionName.Mission11);
+        Host.Run(2.5f);
+        m.PopElevator.Btn_Open();
+        m.Btn_ElevatorButton(12);
+        Host.Run(6);
+        Game.AssertFail(30);
+        Assert.True(GameDataManager.GetCollectData("CollectM12Fail2", false));
+        NoErrors();
+    }
 }
