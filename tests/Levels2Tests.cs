@@ -149,4 +149,38 @@ public class Levels2Tests
         Assert.True(GameDataManager.GetCollectData("CollectM12Fail2", false));
         NoErrors();
     }
+
+    [Fact]
+    public void Level12MeltedIceAndFullPancakeWinsAndTorchOnManFails()
+    {
+        Mission4 m = Game.Play<Mission4>(MissionName.Mission12);
+        Host.Run(2.5f);
+        Select("BagM4Item1");
+        m.Btn_Chicken();
+        m.GetBagM4Item2.GetComponent<OperationGet>().OnPointerClick(null);
+        Host.Run(1);
+        Pick("BagM4Item2");
+        m.Btn_Ground();
+        Select("BagM4Item1");
+        m.Btn_Pancakes();
+        Select("BagM4Item3");
+        m.Btn_Pancakes();
+        m.Btn_Pancakes();
+        Host.Run(1);
+        Pick("BagM4Item7");
+        m.Btn_Man();
+        Host.Run(3);
+        Game.AssertSuccess();
+        Assert.Equal(12, GameDataManager.Mission);
+        NoErrors();
+
+        m = Game.Play<Mission4>(MissionName.Mission12);
+        Host.Run(2.5f);
+        Select("BagM4Item1");
+        m.Btn_Man();
+        Host.Run(1.5f);
+        Game.AssertFail(15);
+        Assert.True(GameDataManager.GetCollectData("CollectM13Fail3", false));
+        NoErrors();
+    }
 }
