@@ -67,7 +67,7 @@ namespace UnityEngine
                     f.SetValue(target, Read(v, f.FieldType, f.GetValue(target)));
         }
 
-        static object Read(JsonElement e, Type t, object existing)
+        internal static object Read(JsonElement e, Type t, object existing)
         {
             if (e.ValueKind == JsonValueKind.Null) return t == typeof(string) ? null : existing;
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();

@@ -81,7 +81,9 @@ namespace UnityEngine
                 foreach (JsonElement n in children.EnumerateArray())
                     BuildNode(Str(n, "name") ?? "Child", null, n, go.m_Transform, depth + 1, path);
             if (Prop(node, "fields") is JsonElement fields && main is Component)
-                JsonUtility.FromJsonOverwrite(fields.GetRawText(), main);
+                if (IsGame(main.GetType())) JsonUtility.FromJsonOverwrite(fields.GetRawText(), main);
+                else foreach (JsonProperty p in fields.EnumerateObject())   // an engine component: its properties (an Image's "color")
+                    if (main.GetType().GetProperty(p.Name) is PropertyInfo pi) pi.SetValue(main, JsonUtility.Read(p.Value, pi.PropertyType, pi.GetValue(main)));
             if (Prop(node, "active") is JsonElement active && active.ValueKind == JsonValueKind.False) go.m_ActiveSelf = false;
             return (go, main);
         }
