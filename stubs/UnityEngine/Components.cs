@@ -18,7 +18,7 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) => Host.PlayedSounds.Add(clip.name);
     }
 
     public sealed class Animator : Behaviour

@@ -21,6 +21,7 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
+        public static readonly List<string> PlayedSounds = new List<string>();   // clips given to AudioSource.PlayOneShot
         public static bool QuitRequested { get; internal set; }
         public static Vector3 MousePosition { get; set; }
         public static bool MouseUp { get; set; }
@@ -54,6 +55,7 @@ namespace UnityEngine
             Errors.Clear();
             Logs.Clear();
             OpenedUrls.Clear();
+            PlayedSounds.Clear();
             PlayerPrefs.Drop();
             Resetting?.Invoke();
         }

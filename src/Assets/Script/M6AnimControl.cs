@@ -7,7 +7,7 @@ public class M6AnimControl : MonoBehaviour
 
     public void AddIndex()
     {
-        SpiderManIndex = ((SpiderManIndex += 1) % 4);
+        SpiderManIndex = SpiderManIndex % 4 + 1;
         
         Debug.Log("SpiderManIndex      " + SpiderManIndex);
     }

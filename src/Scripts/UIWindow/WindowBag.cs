@@ -110,6 +110,20 @@ public class Window_Bag : WindowBase
         m_SkipCallBack = null;
     }
 
+    // 跳过按钮：已付费(或免费)直接跳过，否则确认消耗金币后跳过
+    public void Btn_Skip()
+    {
+        Action skip = m_SkipCallBack;
+        int consume = m_SkipConsume;
+        if (consume == 0) { skip(); return; }
+        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowSkip(consume, () =>
+        {
+            GameDataManager.Gold -= consume;
+            RefreshGoldCount();
+            skip();
+        });
+    }
+
     public void RefreshGoldCount()
     {
         if(GameDataManager.Gold < 1000)
