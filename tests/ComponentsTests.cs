@@ -136,7 +136,6 @@ public class ComponentsTests
         Assert.False(lk.GetComponent<ComponentSkip>().enabled);
         Assert.Equal(0, GameDataManager.Gold);
         // opened by its own code: the skip button goes; closing the pop hides it too
-        GameDataManager.ClearOperation();
         LockClickBase other = SkipLock("OtherLock", false);
         Assert.True(bag.m_SkipGo.activeSelf);
         other.Btn_TriggerClick(1);
