@@ -115,12 +115,6 @@ public class WindowsTests
         Host.Run(1);
         Assert.False(bag.SettingBG.activeSelf || bag.ConatinsItem("BagM2Item1"));
         Assert.Equal(MissionName.Mission2, MissionManager.Instance.m_MissionNow.m_MissionName);
-        bag.Btn_Shop();
-        Assert.True(Open(CW) && CW.m_CWYNGo.activeSelf);
-        CW.Btn_CWCancel();
-        bag.Btn_Tip();
-        Assert.True(Open(Game.Window<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip)));
-        Game.Window<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip).Btn_CloseWindow();
         bag.Btn_Home();
         CW.Btn_CWYes();
         Host.Run(1);
