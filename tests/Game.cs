@@ -2,6 +2,7 @@
 // the Main Camera and the GameManager object, then frames until the start window shows.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,8 @@ static class Game
     public static void Boot(string dataPath = null)
     {
         Host.Reset();
+        // TipManager outlives a scene, as in Unity: a new start in one process begins with no hints read yet.
+        typeof(TipManager).GetField("m_GameTips", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(TipManager.Instance, null);
         Host.PersistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         GameObject camera = new GameObject("Main Camera");
         Host.SetTag(camera, "MainCamera");

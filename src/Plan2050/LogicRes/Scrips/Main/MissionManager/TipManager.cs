@@ -57,7 +57,6 @@ public class TipManager : MonoBehaviour
         m_TipData = tipData;
 
         string ResourcesJson = FileManager.ReadFile("GameTips");
-        m_GameTips = null;
         try
         {
             m_GameTips = JsonUtility.FromJson<Serialization<string>>(ResourcesJson).ToList();
