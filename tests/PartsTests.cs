@@ -43,10 +43,7 @@ public class PartsTests
         Game.Bag.GetItem(GameDataManager.GetItemInfo(Key));
         T lk = Part<T>(Level(), typeof(T).Name);
         lk.m_Triggers = Imgs(lk.transform, triggers);
-        lk.m_OperationName = "LockOpened";
-        lk.m_CompleteClose = true;
-        lk.m_DeleteItemNames = new[] { Key };
-        lk.m_GetItemNames = new[] { Prize };
+        (lk.m_OperationName, lk.m_CompleteClose, lk.m_DeleteItemNames, lk.m_GetItemNames) = ("LockOpened", true, new[] { Key }, new[] { Prize });
         lk.m_Visiable = new[] { Img(Level(), "shown") };
         lk.m_Visiable[0].gameObject.SetActive(false);
         set(lk);
@@ -90,6 +87,7 @@ public class PartsTests
         foreach (int i in new[] { 2, 0, 1 }) lk.m_Triggers[i].GetComponent<Button>().onClick.Invoke();
         AssertOpen(lk, true);
     }
+
     static void Piece(LockBase l, int i, float x, float y) => l.m_Triggers[i].gameObject.AddComponent<LockJigsawDragItem>().m_TargetPos = new Vector2(x, y);
 
     [Fact]
