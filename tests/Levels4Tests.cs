@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -5,9 +6,13 @@ public class Levels4Tests
 {
     static void Select(string item)
     {
-        Game.Bag.SelectItem(Game.Bag.GetItem(GameDataManager.GetItemInfo(item)));
+        Game.Bag.GetItem(GameDataManager.GetItemInfo(item));
         Host.Run(0.6f);
+        Click(item);
     }
+
+    static void Click(string item) =>
+        Host.Children(Game.Bag.m_VerticalTrans).Select(t => t.GetComponent<BagItem>()).First(b => b.m_Info?.m_ItemName == item).Btn_ItemClick();
 
     static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 
@@ -30,5 +35,28 @@ public class Levels4Tests
         NoErrors(); Game.AssertFail(29);
         Assert.True(GameDataManager.GetCollectData("CollectM21Fail1", false));
         NoErrors();
+    }
+
+    [Fact]
+    public void Level20Mission11()
+    {
+        Mission11 m = Game.Play<Mission11>(MissionName.Mission20);
+        Host.Run(2);
+        Select("BagM11Item1");
+        m.Btn_Man();
+        m.Btn_Door();
+        Host.Run(1.5f);
+        NoErrors(); Game.AssertSuccess();
+        Assert.Equal(20, GameDataManager.Mission);
+
+        m = Game.Play<Mission11>(MissionName.Mission20);
+        Select("BagM11Item3");
+        Select("BagM11Item4");
+        Assert.True(Game.Bag.ConatinsItem("BagM11Item5") && !Game.Bag.ConatinsItem("BagM11Item3") && !Game.Bag.ConatinsItem("BagM11Item4"));
+        Click("BagM11Item5");
+        m.Btn_Porter();
+        Host.Run(1.5f);
+        NoErrors(); Game.AssertFail(12);
+        Assert.True(GameDataManager.GetCollectData("CollectM22Fail1", false));
     }
 }
