@@ -59,4 +59,23 @@ public class Levels4Tests
         NoErrors(); Game.AssertFail(12);
         Assert.True(GameDataManager.GetCollectData("CollectM22Fail1", false));
     }
+
+    [Fact]
+    public void Level21Mission12()
+    {
+        Mission12 m = Game.Play<Mission12>(MissionName.Mission21);
+        Select("BagM12Item1");
+        m.Btn_Dog();
+        Host.Run(1.6f);
+        m.Btn_Go();
+        Host.Run(3);
+        NoErrors(); Game.AssertSuccess();
+        Assert.Equal(21, GameDataManager.Mission);
+
+        m = Game.Play<Mission12>(MissionName.Mission21);
+        for (int i = 0; i < 3; i++) m.Btn_Flower();
+        Host.Run(1.5f);
+        NoErrors(); Game.AssertFail(17);
+        Assert.True(GameDataManager.GetCollectData("CollectM23Fail1", false));
+    }
 }
