@@ -78,4 +78,24 @@ public class Levels4Tests
         NoErrors(); Game.AssertFail(17);
         Assert.True(GameDataManager.GetCollectData("CollectM23Fail1", false));
     }
+
+    [Fact]
+    public void Level22Mission13()
+    {
+        Mission13 m = Game.Play<Mission13>(MissionName.Mission22);
+        Host.Run(2);
+        Click("BagM13Item1");
+        m.Btn_GiveWindow();
+        Host.Run(0.5f);
+        NoErrors(); Game.AssertSuccess();
+        Assert.Equal(22, GameDataManager.Mission);
+
+        m = Game.Play<Mission13>(MissionName.Mission22);
+        Select("BagM13Item2"); m.Btn_Panel1Table();
+        Select("BagM13Item3"); m.Btn_Panel1Table();
+        Select("BagM13Item3"); m.Btn_Panel1UpChair();
+        Host.Run(3.5f);
+        NoErrors(); Game.AssertFail(31);
+        Assert.True(GameDataManager.GetCollectData("CollectM24Fail4", false));
+    }
 }
