@@ -98,4 +98,27 @@ public class Levels4Tests
         NoErrors(); Game.AssertFail(31);
         Assert.True(GameDataManager.GetCollectData("CollectM24Fail4", false));
     }
+
+    [Fact]
+    public void Level23Mission14()
+    {
+        Mission14 m = Game.Play<Mission14>(MissionName.Mission23);
+        Select("BagM14Item2"); m.Btn_Boxes(0);
+        m.Btn_Boxes(0);
+        Host.Run(0.6f);
+        Click("BagM14Item4"); m.Btn_BlueMan();
+        Host.Run(1.2f);
+        m.Btn_Boxes(0);
+        Host.Run(0.6f);
+        Click("BagM14Item1"); m.Btn_Man();
+        Host.Run(3);
+        NoErrors(); Game.AssertSuccess();
+        Assert.Equal(23, GameDataManager.Mission);
+
+        m = Game.Play<Mission14>(MissionName.Mission23);
+        Select("BagM14Item3"); m.Btn_Man();
+        Host.Run(3.5f);
+        NoErrors(); Game.AssertFail(35);
+        Assert.True(GameDataManager.GetCollectData("CollectM25Fail2", false));
+    }
 }
