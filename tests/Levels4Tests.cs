@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Levels4Tests
@@ -27,14 +28,12 @@ public class Levels4Tests
         Host.Run(3);
         NoErrors(); Game.AssertSuccess();
         Assert.Equal(19, GameDataManager.Mission);
-        NoErrors();
 
         m = Game.Play<Mission9>(MissionName.Mission19);
         for (int i = 0; i < 4; i++) { m.Btn_UpFloor(); Host.Run(1.5f); }
         Host.Run(2.5f);
         NoErrors(); Game.AssertFail(29);
         Assert.True(GameDataManager.GetCollectData("CollectM21Fail1", false));
-        NoErrors();
     }
 
     [Fact]
@@ -120,5 +119,42 @@ public class Levels4Tests
         Host.Run(3.5f);
         NoErrors(); Game.AssertFail(35);
         Assert.True(GameDataManager.GetCollectData("CollectM25Fail2", false));
+    }
+
+    [Fact]
+    public void Level24Mission15PassAll()
+    {
+        Game.Play<Mission15>(MissionName.Mission24);
+        Select("BagM15Item3");
+        Host.Run(0.1f);
+        GameObject.Find("BlueButton").GetComponent<Button>().onClick.Invoke();
+        Host.Run(9);
+        NoErrors();
+        Assert.True(Game.Window<Window_Result>(WindowName.Window_Result).PassLevelPanel.activeInHierarchy);
+        Assert.True(GameDataManager.GetSetttingData("PassAllLevel", false));
+
+        Game.Play<Mission15>(MissionName.Mission24);
+        Select("BagM15Item3");
+        Host.Run(0.1f);
+        GameObject.Find("YellowButton").GetComponent<Button>().onClick.Invoke();
+        Host.Run(3);
+        NoErrors(); Game.AssertFail(40);
+        Assert.True(GameDataManager.GetCollectData("CollectM26Fail4", false));
+    }
+
+    [Fact]
+    public void Level24FreezerWarmsOnlyWhileUnplugged()
+    {
+        Mission15 m = Game.Play<Mission15>(MissionName.Mission24);
+        m.Btn_Panel2Socket();
+        Host.Run(6);
+        Click("BagM15Item1"); m.Btn_Panel2Socket();
+        Host.Run(10);
+        Assert.Null(Game.Window<Window_Result>(WindowName.Window_Result));
+        m.Btn_Panel2Socket();
+        Host.Run(5);
+        Assert.Null(Game.Window<Window_Result>(WindowName.Window_Result));
+        Host.Run(4);
+        NoErrors(); Game.AssertFail(41);
     }
 }
