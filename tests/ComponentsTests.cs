@@ -255,50 +255,6 @@ public class ComponentsTests
         Assert.Empty(Host.Errors);
     }
 
-    static M15PopPhone Phone()
-    {
-        Game.Play<Mission15>(MissionName.Mission24);
-        GameObject go = Obj("M15PopPhone", Level);
-        BagPopBase pop = Add<BagPopBase>(go);
-        M15PopPhone phone = Add<M15PopPhone>(go);
-        foreach (string b in new[] { "BlueButton", "YellowButton" })
-        {
-            GameObject btn = Obj(b, go.transform);
-            Add<Image>(btn);
-            Add<Button>(btn);
-            btn.SetActive(true);
-        }
-        pop.Btn_Open();
-        Host.Run(0.1f);
-        return phone;
-    }
-
-    static void Click(M15PopPhone phone, string button) => phone.transform.Find(button).GetComponent<Button>().onClick.Invoke();
-
-    [Fact]
-    public void PhoneBlueButtonWinsTheLevel()
-    {
-        M15PopPhone phone = Phone();
-        Click(phone, "BlueButton");
-        Assert.False(phone.gameObject.activeSelf);
-        Host.Run(9);
-        Assert.True(Game.Window<Window_Result>(WindowName.Window_Result).PassLevelPanel.activeInHierarchy);
-        Assert.True(GameDataManager.GetSetttingData("PassAllLevel"));
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void PhoneYellowButtonFailsTheLevel()
-    {
-        M15PopPhone phone = Phone();
-        Click(phone, "YellowButton");
-        Assert.False(phone.gameObject.activeSelf);
-        Host.Run(3);
-        Game.AssertFail(40);
-        Assert.True(GameDataManager.GetCollectData("CollectM26Fail4"));
-        Assert.Empty(Host.Errors);
-    }
-
     [Fact]
     public void SortTestSortsItsNumbersOnStart()
     {

@@ -127,7 +127,9 @@ public class Levels4Tests
         Game.Play<Mission15>(MissionName.Mission24);
         Select("BagM15Item3");
         Host.Run(0.1f);
+        GameObject phone = GameObject.Find("BlueButton").transform.parent.gameObject;
         GameObject.Find("BlueButton").GetComponent<Button>().onClick.Invoke();
+        Assert.False(phone.activeSelf);
         Host.Run(9);
         NoErrors();
         Assert.True(Game.Window<Window_Result>(WindowName.Window_Result).PassLevelPanel.activeInHierarchy);
