@@ -52,4 +52,38 @@ static class Game
         Assert.True(result.m_ResultGos[1].activeSelf, "result is not failure");
         Assert.True(result.m_FailAnim[index].activeSelf, "failure " + index + " not shown");
     }
+
+    /// <summary>The level is won: success shown, the progress saved, no error logged.</summary>
+    public static void Won(int level)
+    {
+        AssertSuccess();
+        Assert.Equal(level, GameDataManager.Mission);
+        NoErrors();
+    }
+
+    /// <summary>The level is lost: that failure shown, its collection entry saved, no error logged.</summary>
+    public static void Lost(int index, string collect)
+    {
+        AssertFail(index);
+        Assert.True(GameDataManager.GetCollectData(collect, false), collect);
+        NoErrors();
+    }
+
+    public static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+
+    /// <summary>Clicks the bag slot holding that item.</summary>
+    public static void Pick(string item)
+    {
+        foreach (Transform t in Host.Children(Bag.m_VerticalTrans))
+            if (t.GetComponent<BagItem>() is BagItem b && b.gameObject.activeSelf && b.m_Info?.m_ItemName == item) { b.Btn_ItemClick(); return; }
+        Assert.Fail(item + " not in the bag");
+    }
+
+    /// <summary>The item flies into the bag, then its slot is clicked.</summary>
+    public static void Select(string item)
+    {
+        Bag.GetItem(GameDataManager.GetItemInfo(item));
+        Host.Run(0.6f);
+        Pick(item);
+    }
 }

@@ -5,15 +5,7 @@ using Xunit;
 // Levels 1-6: each plays its winning path, then (restarted from the result window) its failures.
 public class Levels1Tests
 {
-    static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
     static BagItem Give(string name) { BagItem b = Game.Bag.GetItem(GameDataManager.GetItemInfo(name)); Host.Run(0.6f); return b; }
-    static void Use(string name) => Give(name).Btn_ItemClick();
-    static void Select(string name)
-    {
-        foreach (Transform t in Host.Children(Game.Bag.m_VerticalTrans))
-            if (t.GetComponent<BagItem>() is BagItem b && b.gameObject.activeSelf && b.m_Info?.m_ItemName == name) { b.Btn_ItemClick(); return; }
-        Assert.Fail(name + " not in the bag");
-    }
     static void Click(Component c) => ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
     static T Restart<T>() where T : MissionBase
     {
@@ -21,8 +13,6 @@ public class Levels1Tests
         Host.Run(1);
         return (T)MissionManager.Instance.m_MissionNow;
     }
-    static void Won(int level) { Game.AssertSuccess(); Assert.Equal(level, GameDataManager.Mission); }
-    static void Lost(int index, string collect) { Game.AssertFail(index); Assert.True(GameDataManager.GetCollectData(collect, false), collect); }
 
     [Fact]
     public void Level1TutorialGuidesThenTheManTakesTheItem()
@@ -42,73 +32,73 @@ public class Levels1Tests
         Assert.True(GameDataManager.GetSetttingData("HasGuide", false));
         m.Btn_Man();
         Host.Run(4);
-        Won(1);
-        NoErrors();
+        Game.Won(1);
+        Game.NoErrors();
     }
 
     [Fact]
     public void Level2HelmetSwapsThenKeyRidesOffOrNoHelmetFails()
     {
         Mission18 m = Game.Play<Mission18>(MissionName.Mission2);
-        Use("BagM2Item4"); m.Btn_Man();
-        Use("BagM2Item5"); m.Btn_GiveItem();
+        Game.Select("BagM2Item4"); m.Btn_Man();
+        Game.Select("BagM2Item5"); m.Btn_GiveItem();
         Assert.True(Game.Bag.ConatinsItem("BagM2Item4"));
         Assert.True(m.ManHelmet[2].color.a == 1 && m.ManHelmet[1].color.a == 0);
         m.Btn_GiveItem();
         Assert.True(Game.Bag.ConatinsItem("BagM2Item5") && m.ManHelmet[0].color.a == 1);
         Host.Run(0.6f);
-        Select("BagM2Item5"); m.Btn_GiveItem();
-        Use("BagM2Item2"); m.Btn_Man();
+        Game.Pick("BagM2Item5"); m.Btn_GiveItem();
+        Game.Select("BagM2Item2"); m.Btn_Man();
         Host.Run(3.5f);
-        Won(2);
+        Game.Won(2);
 
         m = Restart<Mission18>();
-        Use("BagM2Item2"); m.Btn_GiveItem();
+        Game.Select("BagM2Item2"); m.Btn_GiveItem();
         Host.Run(3);
         Assert.True(m.Fail1.activeSelf);
-        Lost(5, "CollectM2Fail1");
-        NoErrors();
+        Game.Lost(5, "CollectM2Fail1");
+        Game.NoErrors();
     }
 
     [Fact]
     public void Level3UmbrellaThenItemOrNoUmbrellaFails()
     {
         Mission23 m = Game.Play<Mission23>(MissionName.Mission3);
-        Use("BagM3Item3"); m.Btn_Man();
+        Game.Select("BagM3Item3"); m.Btn_Man();
         Assert.True(m.Umbrella.enabled);
-        Use("BagM10Item10"); m.Btn_Man();
+        Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
-        Won(3);
+        Game.Won(3);
 
         m = Restart<Mission23>();
-        Use("BagM10Item10"); m.Btn_Man();
+        Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
         Assert.True(m.FailNoUmbrella.activeSelf);
-        Lost(6, "CollectM3Fail1");
-        NoErrors();
+        Game.Lost(6, "CollectM3Fail1");
+        Game.NoErrors();
     }
 
     [Fact]
     public void Level4ThreeListedItemsWinWrongItemOrOverloadFails()
     {
         Mission20 m = Game.Play<Mission20>(MissionName.Mission4);
-        foreach (string item in new[] { "BagM10Item6", "BagM10Item7", "BagM10Item10" }) { Use(item); m.Btn_Man(); }
+        foreach (string item in new[] { "BagM10Item6", "BagM10Item7", "BagM10Item10" }) { Game.Select(item); m.Btn_Man(); }
         Host.Run(4);
-        Won(4);
+        Game.Won(4);
 
         m = Restart<Mission20>();
-        foreach (string item in new[] { "BagM10Item6", "BagM10Item1", "BagM10Item10" }) { Use(item); m.Btn_Man(); }
+        foreach (string item in new[] { "BagM10Item6", "BagM10Item1", "BagM10Item10" }) { Game.Select(item); m.Btn_Man(); }
         Host.Run(6);
         Assert.True(m.CustomerItem[1].activeSelf && m.CustomerAngry.activeSelf);
-        Lost(10, "CollectM4Fail1");
+        Game.Lost(10, "CollectM4Fail1");
 
         m = Restart<Mission20>();
         for (int i = 0; i < 4; i++) m.Btn_AddBagLoad(i);
         Assert.True(m.PlasticBag[3].color.a == 1 && m.PlasticBag[2].color.a == 0);
         m.Btn_AddBagLoad(4);
         Host.Run(4);
-        Lost(9, "CollectM4Fail2");
-        NoErrors();
+        Game.Lost(9, "CollectM4Fail2");
+        Game.NoErrors();
     }
 
     [Fact]
@@ -117,24 +107,24 @@ public class Levels1Tests
         Mission17 m = Game.Play<Mission17>(MissionName.Mission5);
         Click(m.BagM1Item1.GetComponent<OperationGet>());
         Host.Run(0.6f);
-        Select("BagM1Item1");
+        Game.Pick("BagM1Item1");
         m.Btn_PutItem();
         Assert.Equal(1, m.PutItem[0].color.a);
-        Use("BagM1Item2"); m.Btn_Man();
+        Game.Select("BagM1Item2"); m.Btn_Man();
         Host.Run(4);
-        Won(5);
+        Game.Won(5);
 
         m = Restart<Mission17>();
-        Use("BagM1Item2"); m.Btn_Man();
+        Game.Select("BagM1Item2"); m.Btn_Man();
         Host.Run(3);
-        Lost(0, "CollectM5Fail1");
+        Game.Lost(0, "CollectM5Fail1");
 
         m = Restart<Mission17>();
         Click(m.BagM1Item1.GetComponent<OperationGet>());
-        Use("BagM1Item2"); m.Btn_Man();
+        Game.Select("BagM1Item2"); m.Btn_Man();
         Host.Run(3);
-        Lost(1, "CollectM5Fail2");
-        NoErrors();
+        Game.Lost(1, "CollectM5Fail2");
+        Game.NoErrors();
     }
 
     [Fact]
@@ -142,21 +132,21 @@ public class Levels1Tests
     {
         Mission19 m = Game.Play<Mission19>(MissionName.Mission6);
         Click(m.transform.Find("Weather").GetComponent<OperationGet>());
-        Use("BagM10Item10"); m.Btn_Man();
+        Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
-        Won(6);
+        Game.Won(6);
 
         m = Restart<Mission19>();
-        Use("BagM3Item3"); m.Btn_Man();
-        Use("BagM10Item10"); m.Btn_Man();
+        Game.Select("BagM3Item3"); m.Btn_Man();
+        Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(5);
         Assert.True(m.FailUmbrella.activeSelf);
-        Lost(7, "CollectM6Fail1");
+        Game.Lost(7, "CollectM6Fail1");
 
         m = Restart<Mission19>();
-        Use("BagM10Item10"); m.Btn_Man();
+        Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
-        Lost(6, "CollectM6Fail2");
-        NoErrors();
+        Game.Lost(6, "CollectM6Fail2");
+        Game.NoErrors();
     }
 }

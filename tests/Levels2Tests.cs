@@ -3,55 +3,32 @@ using Xunit;
 
 public class Levels2Tests
 {
-    static Window_Bag Bag => Game.Bag;
-
-    // Gives the item (a pick-up) then clicks its bag slot.
-    static void Select(string item)
-    {
-        Bag.GetItem(GameDataManager.GetItemInfo(item));
-        Host.Run(1);
-        Pick(item);
-    }
-
-    static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-
-    // Clicks the bag slot holding that item.
-    static void Pick(string item)
-    {
-        foreach (Transform t in Host.Children(Bag.m_VerticalTrans))
-        {
-            BagItem it = t.GetComponent<BagItem>();
-            if (t.gameObject.activeSelf && it.m_Info != null && it.m_Info.m_ItemName == item) { it.Btn_ItemClick(); return; }
-        }
-        Assert.Fail(item + " not in the bag");
-    }
-
     [Fact]
     public void Level7HelmetWinsAndYellowHelmetFails()
     {
         Mission2 m = Game.Play<Mission2>(MissionName.Mission7);
         Host.Run(2.5f);
-        Select("BagM2Item3");
+        Game.Select("BagM2Item3");
         m.Btn_Watermelon();
         m.Btn_Watermelon();
         Host.Run(1);
-        Pick("BagM2Item1");
+        Game.Pick("BagM2Item1");
         m.Btn_Man();
-        Select("BagM2Item2");
+        Game.Select("BagM2Item2");
         m.Btn_Man();
         Host.Run(4);
         Game.AssertSuccess();
         Assert.Equal(7, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission2>(MissionName.Mission7);
         Host.Run(2.5f);
-        Select("BagM2Item2");
+        Game.Select("BagM2Item2");
         m.Btn_Man();
         Host.Run(3);
         Game.AssertFail(3);
         Assert.True(GameDataManager.GetCollectData("CollectM7Fail2", false));
-        NoErrors();
+        Game.NoErrors();
     }
 
     [Fact]
@@ -60,25 +37,25 @@ public class Levels2Tests
         Mission3 m = Game.Play<Mission3>(MissionName.Mission8);
         Host.Run(2.5f);
         m.transform.Find("BtnWeather").GetComponent<OperationGet>().OnPointerClick(null);
-        Select("BagM3Item1");
+        Game.Select("BagM3Item1");
         m.Btn_Man();
-        Select("BagM3Item3");
+        Game.Select("BagM3Item3");
         m.Btn_Man();
-        Select("BagM3Item4");
+        Game.Select("BagM3Item4");
         m.Btn_Man();
         Host.Run(3);
         Game.AssertSuccess();
         Assert.Equal(8, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission3>(MissionName.Mission8);
         Host.Run(2.5f);
-        Select("BagM3Item4");
+        Game.Select("BagM3Item4");
         m.Btn_Man();
         Host.Run(3.5f);
         Game.AssertFail(6);
         Assert.True(GameDataManager.GetCollectData("CollectM8Fail3", false));
-        NoErrors();
+        Game.NoErrors();
     }
 
     [Fact]
@@ -86,14 +63,14 @@ public class Levels2Tests
     {
         Mission25 m = Game.Play<Mission25>(MissionName.Mission9);
         Host.Run(2.5f);
-        Select("BagM6Item3");
+        Game.Select("BagM6Item3");
         m.Btn_Car(1);
-        Select("BagM6Item3");
+        Game.Select("BagM6Item3");
         m.Btn_Car(2);
         Host.Run(5);
         Game.AssertSuccess();
         Assert.Equal(9, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission25>(MissionName.Mission9);
         Host.Run(2.5f);
@@ -101,7 +78,7 @@ public class Levels2Tests
         Host.Run(3);
         Game.AssertFail(21);
         Assert.True(GameDataManager.GetCollectData("CollectM9Fail2", false));
-        NoErrors();
+        Game.NoErrors();
     }
 
     [Fact]
@@ -109,13 +86,13 @@ public class Levels2Tests
     {
         Mission21 m = Game.Play<Mission21>(MissionName.Mission10);
         Host.Run(2.5f);
-        Select("BagM11Item2");
+        Game.Select("BagM11Item2");
         m.Btn_Porter();
         m.Btn_Door();
         Host.Run(1);
         Game.AssertSuccess();
         Assert.Equal(10, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission21>(MissionName.Mission10);
         Host.Run(2.5f);
@@ -124,7 +101,7 @@ public class Levels2Tests
         Host.Run(4);
         Game.AssertFail(11);
         Assert.True(GameDataManager.GetCollectData("CollectM10Fail2", false));
-        NoErrors();
+        Game.NoErrors();
     }
 
     [Fact]
@@ -138,7 +115,7 @@ public class Levels2Tests
         Host.Run(3.5f);
         Game.AssertSuccess();
         Assert.Equal(11, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission26>(MissionName.Mission11);
         Host.Run(2.5f);
@@ -147,7 +124,7 @@ public class Levels2Tests
         Host.Run(6);
         Game.AssertFail(30);
         Assert.True(GameDataManager.GetCollectData("CollectM12Fail2", false));
-        NoErrors();
+        Game.NoErrors();
     }
 
     [Fact]
@@ -155,32 +132,32 @@ public class Levels2Tests
     {
         Mission4 m = Game.Play<Mission4>(MissionName.Mission12);
         Host.Run(2.5f);
-        Select("BagM4Item1");
+        Game.Select("BagM4Item1");
         m.Btn_Chicken();
         m.GetBagM4Item2.GetComponent<OperationGet>().OnPointerClick(null);
         Host.Run(1);
-        Pick("BagM4Item2");
+        Game.Pick("BagM4Item2");
         m.Btn_Ground();
-        Select("BagM4Item1");
+        Game.Select("BagM4Item1");
         m.Btn_Pancakes();
-        Select("BagM4Item3");
+        Game.Select("BagM4Item3");
         m.Btn_Pancakes();
         m.Btn_Pancakes();
         Host.Run(1);
-        Pick("BagM4Item7");
+        Game.Pick("BagM4Item7");
         m.Btn_Man();
         Host.Run(3);
         Game.AssertSuccess();
         Assert.Equal(12, GameDataManager.Mission);
-        NoErrors();
+        Game.NoErrors();
 
         m = Game.Play<Mission4>(MissionName.Mission12);
         Host.Run(2.5f);
-        Select("BagM4Item1");
+        Game.Select("BagM4Item1");
         m.Btn_Man();
         Host.Run(1.5f);
         Game.AssertFail(15);
         Assert.True(GameDataManager.GetCollectData("CollectM13Fail3", false));
-        NoErrors();
+        Game.NoErrors();
     }
 }
