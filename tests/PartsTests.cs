@@ -63,7 +63,7 @@ public class PartsTests
         Assert.Equal(open, Game.Bag.ConatinsItem(Prize));
         Assert.Equal(open, lk.m_Visiable[0].gameObject.activeSelf);
         if (open) Assert.All(lk.m_Triggers, t => Assert.False(t.raycastTarget));
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     static void Drag(Component c, float dx, float dy)
@@ -287,7 +287,7 @@ public class PartsTests
         d.OnDrag(e);
         d.OnEndDrag(e);
         Assert.Equal(new Vector2(100, -380), d.m_trans.anchoredPosition);
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     [Fact]
@@ -326,7 +326,7 @@ public class PartsTests
         Assert.True(bg.gameObject.activeSelf && popBg.GetComponent<Image>().enabled);
         bg.Btn_Close();
         Assert.False(bg.gameObject.activeSelf || UIRoot.Instance.m_PopCloseMask.enabled);
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     [Fact]
@@ -351,7 +351,7 @@ public class PartsTests
         Click(op);
         Assert.True(door.activeSelf);
         Assert.True(Game.Bag.ConatinsItem(Key));
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     [Fact]
@@ -373,7 +373,7 @@ public class PartsTests
         Assert.False(Game.Bag.ConatinsItem(Key));
         Assert.Null(Game.Bag.m_SelectedItem);
         Assert.Equal(0f, op.m_HideImages[0].color.a);
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     [Fact]
@@ -394,7 +394,7 @@ public class PartsTests
         Click(Op("M3ChangeWeather"));
         Host.Run(4);
         Game.AssertFail(6);
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 
     [Fact]
@@ -426,6 +426,6 @@ public class PartsTests
         Assert.True(group.gameObject.activeSelf);
         Host.Run(1);
         Assert.Equal((1f, 1f), (shown.color.a, group.alpha));
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        Game.NoErrors();
     }
 }
