@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -71,6 +72,7 @@ public class Levels1Tests
         Game.Won(3);
 
         m = Restart<Mission23>();
+        Assert.False(m.FailNoUmbrella.activeSelf || m.ManUmbrella.gameObject.activeSelf);
         Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
         Assert.True(m.FailNoUmbrella.activeSelf);
@@ -87,9 +89,11 @@ public class Levels1Tests
         Game.Won(4);
 
         m = Restart<Mission20>();
+        Assert.False(m.CustomerAngry.activeSelf || m.ManWalk.activeSelf || m.CustomerItem[1].activeSelf);
         foreach (string item in new[] { "BagM10Item6", "BagM10Item1", "BagM10Item10" }) { Game.Select(item); m.Btn_Man(); }
         Host.Run(6);
-        Assert.True(m.CustomerItem[1].activeSelf && m.CustomerAngry.activeSelf);
+        Assert.Equal(new[] { false, true, false }, Array.ConvertAll(m.CustomerItem, c => c.activeSelf));
+        Assert.True(m.CustomerAngry.activeSelf);
         Game.Lost(10, "CollectM4Fail1");
 
         m = Restart<Mission20>();
@@ -115,8 +119,10 @@ public class Levels1Tests
         Game.Won(5);
 
         m = Restart<Mission17>();
+        Assert.False(m.M1Trip1.gameObject.activeSelf || m.M1Trip2.gameObject.activeSelf || m.M1Drop.gameObject.activeSelf);
         Game.Select("BagM1Item2"); m.Btn_Man();
         Host.Run(3);
+        Assert.True(m.M1Trip2.gameObject.activeSelf);
         Game.Lost(0, "CollectM5Fail1");
 
         m = Restart<Mission17>();
@@ -135,6 +141,7 @@ public class Levels1Tests
         Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
         Game.Won(6);
+        Assert.False(m.ManUmbrella.gameObject.activeSelf);
 
         m = Restart<Mission19>();
         Game.Select("BagM3Item3"); m.Btn_Man();
@@ -144,8 +151,10 @@ public class Levels1Tests
         Game.Lost(7, "CollectM6Fail1");
 
         m = Restart<Mission19>();
+        Assert.False(m.FailNoUmbrella.gameObject.activeSelf || m.ManUmbrella.gameObject.activeSelf);
         Game.Select("BagM10Item10"); m.Btn_Man();
         Host.Run(4);
+        Assert.True(m.FailNoUmbrella.gameObject.activeSelf);
         Game.Lost(6, "CollectM6Fail2");
         Game.NoErrors();
     }

@@ -129,6 +129,15 @@ public class Levels4Tests
         Host.Run(3);
         Game.NoErrors(); Game.AssertFail(40);
         Assert.True(GameDataManager.GetCollectData("CollectM26Fail4", false));
+
+        Mission15 m = Game.Play<Mission15>(MissionName.Mission24);
+        Assert.False(m.ManCookFallen.activeSelf);
+        m.Btn_MovePanel(1);
+        m.Panel2.transform.Find("Cooker").GetComponent<OperationItem>().OnPointerClick(null);
+        Host.Run(3);
+        Assert.True(m.ManCookFallen.activeSelf);
+        Game.NoErrors(); Game.AssertFail(38);
+        Assert.True(GameDataManager.GetCollectData("CollectM26Fail1", false));
     }
 
     [Fact]

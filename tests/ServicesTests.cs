@@ -19,6 +19,7 @@ public class ServicesTests
     public void UIRootShowsAndHidesItsLayers()
     {
         Game.Boot();
+        Assert.False(UI.m_TopText.enabled || UI.m_TopMaskBg.enabled);
         UI.ShowFloatingText(TextID.LoadingAd);
         Assert.Equal(Text("410"), UI.m_FloatingText.text);
         Host.Run(1.5f);
@@ -47,9 +48,14 @@ public class ServicesTests
         Assert.Equal((1, 0f, 1), (hidden, UI.m_LoadingBg.color.a, shown));
 
         UI.ShowPops(true);
+        Host.Run(0.3f);
         Assert.True(UI.m_PopCloseMask.enabled && UI.m_PopBGTrans.gameObject.activeSelf);
+        Assert.Equal(1, UI.m_PopPanel.localScale.x, 3);
         UI.HidePops();
         Assert.False(UI.m_PopCloseMask.enabled);
+        // the background stays active, hidden inside the pop panel scaled back to nothing
+        Assert.Same(UI.m_PopPanel, UI.m_PopBGTrans.parent);
+        Assert.Equal(Vector3.zero, UI.m_PopPanel.localScale);
 
         Host.MousePosition = new Vector3(120, 340, 0);
         Host.MouseUp = true;
