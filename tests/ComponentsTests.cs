@@ -100,13 +100,26 @@ public class ComponentsTests
     public void SkipButtonPaysGoldAndOpensTheLock()
     {
         Game.Play<MissionBase>(MissionName.Mission2);
-        GameDataManager.Gold = 25;
+        GameDataManager.Gold = 5;
         LockClickBase lk = SkipLock("SkipTestLock", true);
         Window_Bag bag = Game.Bag;
         Assert.True(bag.m_SkipGo.activeSelf && bag.m_SkipBg.activeSelf);
         Assert.Equal("X10", bag.m_SkipText.text);
+        // less gold than the price: refused, the dialog turns to "not enough gold", and yes goes to the store
         bag.Btn_Skip();
         Window_CW cw = Game.Window<Window_CW>(WindowName.Window_CW);
+        cw.Btn_CWYes();
+        Assert.True(cw.gameObject.activeInHierarchy);
+        Assert.Equal(LanguageManager.Instance.GetText("407"), cw.m_CWContent.text);
+        Assert.Equal(5, GameDataManager.Gold);
+        Assert.True(lk.gameObject.activeSelf);
+        cw.Btn_CWYes();
+        Window_Store store = Game.Window<Window_Store>(WindowName.Window_Store);
+        Assert.True(store.gameObject.activeInHierarchy);
+        store.Close();
+
+        GameDataManager.Gold = 25;
+        bag.Btn_Skip();
         Assert.True(cw.gameObject.activeInHierarchy);
         cw.Btn_CWYes();
         Host.Run(0.1f);

@@ -121,6 +121,9 @@ public class Levels4Tests
         Game.NoErrors();
         Assert.True(Game.Window<Window_Result>(WindowName.Window_Result).PassLevelPanel.activeInHierarchy);
         Assert.True(GameDataManager.GetSetttingData("PassAllLevel", false));
+        Game.Window<Window_Result>(WindowName.Window_Result).Btn_Other();
+        Host.Run(1);
+        Assert.Equal("24/24", Game.Window<Window_Start>(WindowName.Window_Start).m_MissionText.text);
 
         Game.Play<Mission15>(MissionName.Mission24);
         Game.Select("BagM15Item3");

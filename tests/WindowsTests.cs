@@ -273,13 +273,6 @@ public class WindowsTests
         Assert.True(cw.m_CWYNGo.activeSelf && !cw.m_CWOkGo.activeSelf);
         cw.Btn_CWCancel();
         Assert.True(no && !yes && !Open(cw));
-        GameDataManager.Gold = 0;
-        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowSkip(3, () => yes = true);
-        cw.Btn_CWYes();
-        Assert.False(yes);
-        Assert.Equal(Text("407"), cw.m_CWContent.text);   // not enough gold: to the store
-        cw.Btn_CWYes();
-        Assert.True(Open(Game.Window<Window_Store>(WindowName.Window_Store)));
 
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowWatchTip(2, null);
         Assert.Equal(Text("104").Replace("[consume]", "2"), cw.m_CWContent.text);
@@ -288,7 +281,7 @@ public class WindowsTests
         cw.Btn_CWYes();   // no ad ready
         Assert.True(Open(cw) && cw.m_CWOkGo.activeSelf);
         Assert.Equal(Text("410"), cw.m_CWContent.text);
-        Assert.Equal(0, GameDataManager.Gold);
+        Assert.Equal(5, GameDataManager.Gold);
         cw.Btn_CWYes();
 
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowAppraiseConfirm();

@@ -25,7 +25,9 @@ public class Window_Start : WindowBase
     /// </summary>
     public void RefreshMissionInfo(int Mission)
     {
-        int Passed = Mathf.Clamp(System.Math.Max(Mission, GameDataManager.Mission), 0, MaxMission);
+        // 通关最后一关只记录 PassAllLevel，此时所有关卡都算已通过
+        int Passed = GameDataManager.GetSetttingData("PassAllLevel", false) ? MaxMission
+            : Mathf.Clamp(System.Math.Max(Mission, GameDataManager.Mission), 0, MaxMission);
         m_MissionText.text = Passed + "/" + MaxMission;
     }
 

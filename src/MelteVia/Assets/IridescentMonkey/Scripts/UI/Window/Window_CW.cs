@@ -99,12 +99,13 @@ public class Window_CW : WindowBase
         OpenCWYesNo();
         m_YesCallback += () =>
           {
-              if (GameDataManager.Gold >= 3)
+              if (GameDataManager.Gold >= Num)
               {
                   YesCallBack();
               }
               else
               {
+                  Open();
                   m_CWTitleText.SetText(TextID.TipNotEnough);
                   m_CWContent.SetText(TextID.ShopContent);
                   OpenCWYesNo();
