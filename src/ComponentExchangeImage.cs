@@ -12,7 +12,13 @@ public class ExchangeImage : MonoBehaviour {
     public float fingerTimer = 2;
     [Header("短循环时间")]
     public float ShortTimer = 0.3f;
+    private float m_FingerTime;
+    private float m_ShortTime;
 
+    void Awake() {
+        m_FingerTime = fingerTimer;
+        m_ShortTime = ShortTimer;
+    }
 
     void Update() {
         switch (gameAnimType) {
@@ -26,10 +32,11 @@ public class ExchangeImage : MonoBehaviour {
                             play[ChangeNumber].SetActive(false);
                             ChangeNumber = ChangeNumber + 1;
                             play[ChangeNumber].SetActive(true);
-                            fingerTimer = 2;
+                            fingerTimer = m_FingerTime;
                         }
                         else {
                             UseEvents.Invoke();
+                            isPlay = false;
                         }
                     }
                 }
@@ -50,7 +57,7 @@ public class ExchangeImage : MonoBehaviour {
                             play[1].SetActive(true);
                             ChangeNumber = 0;
                         }
-                        ShortTimer = 0.3f;
+                        ShortTimer = m_ShortTime;
                     }
                 }
                 break;

@@ -201,10 +201,10 @@ public class ComponentsTests
         Assert.Equal(0, calls);
         Host.Frame(2.1f);
         Host.Frame(0.1f);
-        Assert.Equal(2, calls);
+        Assert.Equal(1, calls);
         ex.StopAnim();
         Host.Run(1);
-        Assert.Equal(2, calls);
+        Assert.Equal(1, calls);
         Assert.Empty(Host.Errors);
     }
 

@@ -408,14 +408,16 @@ public class PartsTests
         group.alpha = 0;
         group.gameObject.SetActive(false);
         (op.m_OperationName, op.m_GetItemNames, op.m_ShowImages, op.m_CanvasGroupShow) = ("Played", new[] { Prize }, new[] { shown }, new[] { group });
+        var done = new System.Collections.Generic.List<string>();
         op.m_AnimInfos = new[]
         {
-            new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = car.rectTransform, m_Value = new Vector3(100, 0, 0), m_Time = 1 },
-            new AnimationInfo { m_AnimType = AnimType.Rotate, m_Trans = sign.rectTransform, m_Value = new Vector3(0, 0, 90), m_Time = 0.5f, m_Delay = 0.5f },
+            new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = car.rectTransform, m_Value = new Vector3(100, 0, 0), m_Time = 1, m_CallBack = Call(() => done.Add("car")) },
+            // the sign's turn ends first (at 0.7 s), and its own callback runs
+            new AnimationInfo { m_AnimType = AnimType.Rotate, m_Trans = sign.rectTransform, m_Value = new Vector3(0, 0, 90), m_Time = 0.5f, m_Delay = 0.2f, m_CallBack = Call(() => done.Add("sign")) },
         };
         Host.Run(0.1f);
         Click(op);
-        Assert.True(GameDataManager.GetOperation("Played") && Game.Bag.ConatinsItem(Prize));
+        Assert.True(GameDataManager.GetOperation("Played"));
         Host.Run(0.5f);
         Assert.InRange(car.rectTransform.anchoredPosition.x, 1, 99);
         Assert.False(group.gameObject.activeSelf);
@@ -426,6 +428,16 @@ public class PartsTests
         Assert.True(group.gameObject.activeSelf);
         Host.Run(1);
         Assert.Equal((1f, 1f), (shown.color.a, group.alpha));
+        Assert.Equal(new[] { "sign", "car" }, done);
+        // the prize is given once, when the animation completes
+        Assert.Single(Host.Children(Game.Bag.m_VerticalTrans), t => t.gameObject.activeSelf && t.GetComponent<BagItem>().m_Info.m_ItemName == Prize);
         Game.NoErrors();
+    }
+
+    static EventTrigger Call(Action action)
+    {
+        var e = new EventTrigger();
+        ((UnityEngine.Events.UnityEvent)typeof(EventTrigger).GetField("m_CallEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e)).AddListener(action.Invoke);
+        return e;
     }
 }

@@ -20,56 +20,51 @@ public class OperationAnimaion : OperationBase, IPointerClickHandler
     {
         base.Init();
     }
-    private int index;
     public virtual void GenerateSequence(){
         m_Tweener = DOTween.Sequence().SetAutoKill(false).Pause();
         for (int i = 0; i < m_AnimInfos.Length; i++)
         {
+            int n = i;
             switch (m_AnimInfos[i].m_AnimType){
                 case AnimType.Move:
                     m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOAnchorPos(m_AnimInfos[i].m_Value,m_AnimInfos[i].m_Time).OnComplete(()=>{
-                        if(m_AnimInfos[index].m_CallBack!=null){
-                            m_AnimInfos[index].m_CallBack.Invoke();
+                        if(m_AnimInfos[n].m_CallBack!=null){
+                            m_AnimInfos[n].m_CallBack.Invoke();
                         }
-                        index++;
                         Debug.Log("Tweener Move OnComplete");
                     }));
                 break;
                 case AnimType.PunchRotate:
-                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOPunchRotation(m_AnimInfos[i].m_Value,m_AnimInfos[i].m_Time,m_AnimInfos[i].m_Vibrato,1)).OnComplete(()=>{
-                        if(m_AnimInfos[index].m_CallBack!=null){
-                            m_AnimInfos[index].m_CallBack.Invoke();
+                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOPunchRotation(m_AnimInfos[i].m_Value,m_AnimInfos[i].m_Time,m_AnimInfos[i].m_Vibrato,1).OnComplete(()=>{
+                        if(m_AnimInfos[n].m_CallBack!=null){
+                            m_AnimInfos[n].m_CallBack.Invoke();
                         }
-                        index++;
                         Debug.Log("Tweener PunchRotate OnComplete");
-                    });
+                    }));
                 break;
                 case AnimType.Rotate:
-                    m_Tweener.Insert(m_AnimInfos[i].m_Delay,m_AnimInfos[i].m_Trans.DORotate(m_AnimInfos[i].m_Value,m_AnimInfos[i].m_Time)).OnComplete(()=>{
-                        if(m_AnimInfos[index].m_CallBack!=null){
-                            m_AnimInfos[index].m_CallBack.Invoke();
+                    m_Tweener.Insert(m_AnimInfos[i].m_Delay,m_AnimInfos[i].m_Trans.DORotate(m_AnimInfos[i].m_Value,m_AnimInfos[i].m_Time).OnComplete(()=>{
+                        if(m_AnimInfos[n].m_CallBack!=null){
+                            m_AnimInfos[n].m_CallBack.Invoke();
                         }
-                        index++;
                         Debug.Log("Tweener Rotate OnComplete");
-                    });
+                    }));
                 break;
                 case AnimType.Jump:
-                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOLocalJump(m_AnimInfos[i].m_Value,50f,1,m_AnimInfos[i].m_Time)).OnComplete(()=>{
-                        if(m_AnimInfos[index].m_CallBack!=null){
-                            m_AnimInfos[index].m_CallBack.Invoke();
+                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOLocalJump(m_AnimInfos[i].m_Value,50f,1,m_AnimInfos[i].m_Time).OnComplete(()=>{
+                        if(m_AnimInfos[n].m_CallBack!=null){
+                            m_AnimInfos[n].m_CallBack.Invoke();
                         }
-                        index++;
                         Debug.Log("Tweener Jump OnComplete");
-                    });
+                    }));
                 break;
                 case AnimType.Fade:
-                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Image.DOFade(m_AnimInfos[i].m_Value.z,m_AnimInfos[i].m_Time)).OnComplete(()=>{
-                        if(m_AnimInfos[index].m_CallBack!=null){
-                            m_AnimInfos[index].m_CallBack.Invoke();
+                    m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Image.DOFade(m_AnimInfos[i].m_Value.z,m_AnimInfos[i].m_Time).OnComplete(()=>{
+                        if(m_AnimInfos[n].m_CallBack!=null){
+                            m_AnimInfos[n].m_CallBack.Invoke();
                         }
-                        index++;
                         Debug.Log("Tweener Fade OnComplete");
-                    });
+                    }));
                 break;
             }
         }
@@ -121,14 +116,6 @@ public class OperationAnimaion : OperationBase, IPointerClickHandler
                 }
                 return;
             }
-        }
-        for (int i = 0; i < m_GetItemNames.Length; i++)
-        {
-            bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]),true);
-        }
-        for (int i = 0; i < m_DeleteItemNames.Length; i++)
-        {
-            bag.DeleteItem(m_DeleteItemNames[i]);
         }
         m_Tweener.PlayForward();
 		GameDataManager.SetOperation(m_OperationName);
