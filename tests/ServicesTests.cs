@@ -186,7 +186,7 @@ public class ServicesTests
         Assert.Equal("Bgm_Normal", bgm.clip.name);
         SoundManager.Instance.StopBGM();
         SoundManager.Instance.PlayEffect("effect_DoorOpen");
-        Assert.True(bgm.isPlaying);
+        Assert.True(!bgm.isPlaying && SoundManager.Instance.m_ASEffect.isPlaying);
 
         GameDataManager.IsOpenSound = false;
         SoundManager.Instance.StopBGM();
@@ -211,7 +211,7 @@ public class ServicesTests
         LanguageManager.Instance.RefreshTexts();
         Assert.Equal("获得[num]金币！", Text("109"));
         Assert.Empty(Host.Errors);
-        Assert.Null(Text("no-such-id"));
+        Assert.Equal("", Text("no-such-id"));
         Assert.Contains("ID = no-such-id Language Not Found", Host.Errors);
     }
 
@@ -260,6 +260,9 @@ public class ServicesTests
         rewarded = null;
         AdManager.Instance.ShowRewardAd(ok => rewarded = ok, false);
         Assert.Null(rewarded);
+        VIVOAdsMgr.Instance.TestFinish(false);   // closed before the end: no reward
+        Assert.False(rewarded);
+        AdManager.Instance.ShowRewardAd(ok => rewarded = ok, false);
         VIVOAdsMgr.Instance.TestFinish(true);
         Assert.True(rewarded);
 

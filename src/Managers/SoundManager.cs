@@ -77,7 +77,7 @@ public class SoundManager : MonoBehaviour
             audioClip = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(SoundName, audioClip);
         }
-        m_ASBGM.PlayOneShot(audioClip);
+        m_ASEffect.PlayOneShot(audioClip);
     }
     public void PlayEffect(string SoundName)
     {
@@ -91,7 +91,7 @@ public class SoundManager : MonoBehaviour
             audioClip = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(soundName, audioClip);
         }
-        m_ASBGM.PlayOneShot(audioClip);
+        m_ASEffect.PlayOneShot(audioClip);
     }
 
     public void PlayBGM()

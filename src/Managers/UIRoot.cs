@@ -140,7 +140,11 @@ public class UIRoot : MonoBehaviour
         }
         //设置画布自动转化方向
         CanvasScaler canvaScaler = transform.GetComponent<CanvasScaler>();
-        if (_adapRatio == 0)
+        if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
+        {
+            //横屏已在上面按参考分辨率设定
+        }
+        else if (_adapRatio == 0)
         {
             //当前缩放计算结果为0时，说明屏幕不比目标窄,此时画布按照高度自动缩放
             canvaScaler.matchWidthOrHeight = 1f;
@@ -246,7 +250,10 @@ public class UIRoot : MonoBehaviour
     {
         m_FadeLoadingTweener.Complete();
         m_LoadingBg.raycastTarget = true;
-        m_LoadingSignTweener.Restart(true);
+        if (ShowLoadIcon)
+        {
+            m_LoadingSignTweener.Restart(true);
+        }
     }
 
     public void CloseLoading(bool RightNow = false)
@@ -255,11 +262,11 @@ public class UIRoot : MonoBehaviour
         m_FadeLoadingTweener.Complete();
         if (RightNow)
         {
-            m_FadeLoadingTweener.PlayBackwards();
+            m_LoadingBg.color = new Color(0, 0, 0, 0);
         }
         else
         {
-            m_LoadingBg.color = new Color(0, 0, 0, 0);
+            m_FadeLoadingTweener.PlayBackwards();
         }
         m_LoadingBg.raycastTarget = false;
     }

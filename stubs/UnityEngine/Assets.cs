@@ -11,12 +11,16 @@ namespace UnityEngine
     {
         internal string m_Folder;
         readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
-        public Object mainAsset { get; private set; }
 
         public static AssetBundle LoadFromFile(string path)
         {
             if (Directory.Exists(path)) return new AssetBundle { m_Folder = path, m_Name = Path.GetFileName(path.TrimEnd('/')) };
-            if (File.Exists(path)) return new AssetBundle { m_Name = Path.GetFileName(path), mainAsset = new AssetBundleManifest { m_Name = "AssetBundleManifest" } };
+            if (File.Exists(path))
+            {
+                AssetBundle manifest = new AssetBundle { m_Name = Path.GetFileName(path) };
+                manifest.m_Loaded[typeof(AssetBundleManifest).FullName + "/AssetBundleManifest"] = new AssetBundleManifest { m_Name = "AssetBundleManifest" };
+                return manifest;
+            }
             Debug.LogError("Unable to open archive file: " + path);
             return null;
         }

@@ -177,7 +177,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly System.Net.Http.HttpClient s_Client = new System.Net.Http.HttpClient();
         readonly System.Threading.Tasks.Task<(string text, string error)> m_Task;
@@ -197,6 +197,7 @@ namespace UnityEngine
         public bool isDone => m_Task.IsCompleted;
         public string error => isDone ? m_Task.Result.error : null;
         public string text => isDone ? m_Task.Result.text : "";
+        public void Dispose() { }
     }
 
     // Finds the messages (Awake, Start, Update, DoFail ...) by name, private ones too, as Unity does.

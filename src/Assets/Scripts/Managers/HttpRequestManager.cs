@@ -26,7 +26,7 @@ public class HttpRequestManager : MonoBehaviour
 
     private IEnumerator RequestCoroutine<T>(string url, Action<T> finishCallBack, bool FailedToDo)
     {
-        WWW request = new WWW(url);
+        using WWW request = new WWW(url);
         yield return request;
         if (request.isDone && string.IsNullOrEmpty(request.error))
         {

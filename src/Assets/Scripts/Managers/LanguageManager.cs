@@ -47,6 +47,7 @@ public class LanguageManager
         if (!m_TextDic.TryGetValue(id, out result))
         {
             Debug.LogError(string.Format("ID = {0} Language Not Found", id));
+            result = string.Empty;
         }
         return result;
     }

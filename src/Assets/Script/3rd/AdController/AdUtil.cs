@@ -45,7 +45,7 @@ public class AdUtil : MonoBehaviour
         get;
         set;
     }
-    Queue<Action> callbackQueue = new Queue<Action>();
+    System.Collections.Concurrent.ConcurrentQueue<Action> callbackQueue = new System.Collections.Concurrent.ConcurrentQueue<Action>();
     /// <summary>
     /// 插页广告倒计时
     /// </summary>
@@ -153,9 +153,9 @@ public class AdUtil : MonoBehaviour
 
     void Update()
     {
-        while (callbackQueue != null && callbackQueue.Count > 0)
+        Action act;
+        while (callbackQueue != null && callbackQueue.TryDequeue(out act))
         {
-            Action act = callbackQueue.Dequeue();
             Debug.Log("--------callbackQueue--NUll------1----");
             if (act != null)
             {
@@ -1067,10 +1067,10 @@ public class AdUtil : MonoBehaviour
         }
         else //奖励
         {
-            //视频广告播放可领取奖励的情况
+            //视频广告播放完整才可领取奖励
             if (handleFinished != null)
             {
-                handleFinished(true);
+                handleFinished(arg.IsCompletedView);
             }
             CloseRewardAd();
         }
@@ -1094,7 +1094,7 @@ public class AdUtil : MonoBehaviour
 
         if (handleFinished != null)
         {
-            handleFinished(true);
+            handleFinished(isSuc);
         }
         handleFinished = null;
         CloseRewardAd();
