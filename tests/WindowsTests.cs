@@ -141,7 +141,7 @@ public class WindowsTests
         Assert.True(bag.ConatinsItem("BagM11Item5"));
         Assert.Null(bag.m_SelectedItem);
 
-        bag.m_SplitInfos = new[] { new CSInfo { m_Part1Name = "BagM11Item5", m_CombiName = new[] { "BagM11Item3", "BagM11Item4" }, m_Destroy2 = false, m_Step = 1 } };
+        bag.m_SplitInfos = new[] { new CSInfo { m_Part1Name = "BagM11Item5", m_CombiName = new[] { "BagM11Item3", "BagM11Item4" }, m_Step = 1 } };
         bag.DeleteItem("BagM11Item5");
         BagItem whole = bag.GetItem(new ItemInfo("BagM11Item5", ItemType.Split), false);
         whole.Btn_ItemClick();
@@ -349,6 +349,13 @@ public class WindowsTests
         VIVOAdsMgr.Instance.TestFinish(true);
         Assert.True(TipManager.Instance.IsUnLock("2_1") && tipPanel.activeSelf);
         Assert.Equal(Text("1021"), tips.m_titleText.text);
+        VIVOAdsMgr.Instance.TestSetReady(false);
+        tips.OnBtnNextTouch();   // no ad ready, then an ad closed early: the last hint stays the one to page from
+        CW.Btn_CWYes();
+        VIVOAdsMgr.Instance.TestSetReady(true);
+        tips.OnBtnNextTouch();
+        VIVOAdsMgr.Instance.TestFinish(false);
+        Assert.False(TipManager.Instance.IsUnLock("2_2"));
         tips.OnBtnNextTouch();
         VIVOAdsMgr.Instance.TestFinish(true);
         Assert.True(TipManager.Instance.IsUnLock("2_2"));

@@ -129,6 +129,7 @@ public class Window_Bag : WindowBase
         if(GameDataManager.Gold < 1000)
         {
             m_InfiniteGold.enabled = false;
+            m_Gold.enabled = true;
             m_Gold.text = GameDataManager.Gold.ToString();
         }
         else
@@ -275,6 +276,7 @@ public class Window_Bag : WindowBase
         for(int i=0; i < m_ItemList.Count;i ++)
         {
             m_ItemList[i].Clear();
+            m_ItemPool.Push(m_ItemList[i]);
         }
         m_ItemList.Clear();
     }
@@ -334,7 +336,7 @@ public class Window_Bag : WindowBase
         {
             m_SelectedItem = null;
         }
-        m_ItemList.Remove(Item);
+        if (!m_ItemList.Remove(Item)) return;
         Item.Clear();
         m_ItemPool.Push(Item);
     }

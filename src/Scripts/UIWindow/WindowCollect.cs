@@ -124,13 +124,11 @@ public class Window_Collect : WindowBase
     }
     public void Btn_LockClick(int index)
     {
-        SoundManager.Instance.PlayEffect(SoundName.effect_button);
         Btn_LockPopOpen();
         SwitchLockPop(index);
     }
     public void Btn_UnLockClick(int index)
     {
-        SoundManager.Instance.PlayEffect(SoundName.effect_button);
         Btn_UnLockPopOpen();
         SwitchUnLockPop(index);
         if (!GameDataManager.GetSetttingData("IsClickCollect" + index, false))

@@ -50,7 +50,6 @@ public class TipManager : MonoBehaviour
             catch (System.Exception)
             {
                 Debug.LogError("提示配置文件错误!");
-                return;
             }
         }
 

@@ -402,6 +402,10 @@ public class Window_AlreadyBuyTip : WindowBase
 
             m_videoImage.SetActive(false);
         }
+        else
+        {
+            nowIndex = 0;
+        }
     }
 
     /// <summary>
@@ -469,6 +473,7 @@ public class Window_AlreadyBuyTip : WindowBase
                 {
                     if (!AdManager.Instance.IsRewardAdOk())
                     {
+                        nowIndex--;
                         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowAdNotReady();
                     }
                     else
@@ -496,6 +501,10 @@ public class Window_AlreadyBuyTip : WindowBase
                                     {
                                         m_BtnNextImage.SetActive(false);
                                     }
+                                }
+                                else
+                                {
+                                    nowIndex--;
                                 }
                             }
                             , false);

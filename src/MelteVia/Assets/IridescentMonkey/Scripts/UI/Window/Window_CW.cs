@@ -158,10 +158,10 @@ public class Window_CW : WindowBase
               {
                   if (isSucc)
                   {
-                      GameDataManager.Gold += 1;
+                      GameDataManager.Gold += AppConst.AdReward;
                       GameDataManager.AdCount++;
-                      WindowManager.Instance.OpenWindow<Window_Bag>(WindowName.Window_Bag).RefreshGoldCount();
-                     WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store).RefreshGoldCount();
+                      WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag)?.RefreshGoldCount();
+                     WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store)?.RefreshGoldCount();
                       Debug.Log("GameDataManager.AdCount" + GameDataManager.AdCount);
                       Debug.Log("视频观看成功");
                   }
