@@ -140,7 +140,7 @@ public class Mission26 : MissionBase
             {
                 GameDataManager.SetOperation("M9PanelOpen");
             }
-            if (GameDataManager.GetOperation("M9PanelOpen")&&!GameDataManager.GetOperation("M9PanelClose"))
+            else if (GameDataManager.GetOperation("M9PanelOpen")&&!GameDataManager.GetOperation("M9PanelClose"))
             {
                 GameDataManager.SetOperation("M9PanelClose");
             }
@@ -249,9 +249,10 @@ public class Mission26 : MissionBase
                             Index++;
                             m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (Index - 1), 0.5f).OnComplete(() =>
                             {
+                                Sequence fall = DOTween.Sequence();
                                 for (int i = Index; i > 0; i--)
                                 {
-                                    m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+                                    fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
                                 }
                                 CoroutineManager.Instance.DelayStart(((Index - 1) * 0.2f), () =>
                                 {
@@ -278,9 +279,10 @@ public class Mission26 : MissionBase
                         }
                         else
                         {
+                            Sequence fall = DOTween.Sequence();
                             for (int i = Index; i > 0; i--)
                             {
-                                m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+                                fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
                             }
                             CoroutineManager.Instance.DelayStart((Index * 0.2f), () =>
                             {
@@ -321,9 +323,10 @@ public class Mission26 : MissionBase
                     Index++;
                     m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (Index - 1), 0.5f).OnComplete(() =>
                     {
+                        Sequence fall = DOTween.Sequence();
                         for (int i = Index; i > 0; i--)
                         {
-                            m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+                            fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
                         }
                         CoroutineManager.Instance.DelayStart(((Index-1) * 0.2f), () =>
                         {
@@ -350,9 +353,10 @@ public class Mission26 : MissionBase
                 }
                 else
                 {
+                    Sequence fall = DOTween.Sequence();
                     for (int i = Index; i > 0; i--)
                     {
-                        m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+                        fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
                     }
                     CoroutineManager.Instance.DelayStart((Index * 0.2f), () =>
                     {

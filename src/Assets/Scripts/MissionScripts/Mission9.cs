@@ -491,9 +491,10 @@ public class Mission9 : MissionBase
 						Index++;
 						m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (Index - 1), 0.5f).OnComplete(() =>
 						{
+							Sequence fall = DOTween.Sequence();
 							for (int i = Index; i > 0; i--)
 							{
-								m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+								fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
 							}
 
 							CoroutineManager.Instance.DelayStart((Index - 1) * 0.2f, () =>
@@ -522,9 +523,10 @@ public class Mission9 : MissionBase
 					}
 					else
 					{
+						Sequence fall = DOTween.Sequence();
 						for (int i = Index; i > 0; i--)
 						{
-							m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+							fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
 						}
 
 						CoroutineManager.Instance.DelayStart(Index * 0.2f, () =>
@@ -569,9 +571,10 @@ public class Mission9 : MissionBase
 						Index++;
 						m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (Index - 1), 0.5f).OnComplete(() =>
 						{
+							Sequence fall = DOTween.Sequence();
 							for (int i = Index; i > 0; i--)
 							{
-								m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear);
+								fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f).SetEase(Ease.Linear));
 							}
 
 							CoroutineManager.Instance.DelayStart((Index - 1) * 0.2f, () =>
@@ -600,9 +603,10 @@ public class Mission9 : MissionBase
 					}
 					else
 					{
+						Sequence fall = DOTween.Sequence();
 						for (int i = Index; i > 0; i--)
 						{
-							m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f);
+							fall.Append(m_ContentTrans[1].DOAnchorPosY(m_ItemSpace * (i - 1), 0.2f));
 						}
 
 						CoroutineManager.Instance.DelayStart(Index * 0.2f, () =>

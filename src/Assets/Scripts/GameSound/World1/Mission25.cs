@@ -123,6 +123,8 @@ public class Mission25 : MissionBase
         Panel.StartPlayback();
         Pointer1.DOPause();
         Pointer2.DOPause();
+        Car1.DOPause();
+        Car2.DOPause();
         for (int i = 0; i < CarWheels.Length; i++)
         {
             CarWheels[i].DOPause();

@@ -496,6 +496,8 @@ public class Mission13 : MissionBase
             CoroutineManager.Instance.DelayStart(1, () =>
             {
                 HandsUp = false;
+                if (AngryClick > 2)
+                    return;
                 Porter.Visiable();
                 PorterStop.InVisiable();
             });
