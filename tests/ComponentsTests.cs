@@ -247,8 +247,7 @@ public class ComponentsTests
     {
         GameObject go = Obj("Anim", BootUi());
         int calls = 0;
-        AnimBase anim = Add<AnimBase>(go, a => ((UnityEngine.Events.UnityEvent)typeof(EventTrigger)
-            .GetField("m_CallEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a.m_AnimEndCall)).AddListener(() => calls++));
+        AnimBase anim = Add<AnimBase>(go, a => Game.Listen(a.m_AnimEndCall, () => calls++));
         go.SetActive(true);
         anim.m_AnimEndCall.Invoke();
         anim.m_AnimEndCall.Invoke();

@@ -69,6 +69,13 @@ static class Game
         NoErrors();
     }
 
+    /// <summary>Wires the action into the trigger, as a prefab's event list would.</summary>
+    public static EventTrigger Listen(EventTrigger trigger, Action action)
+    {
+        ((UnityEngine.Events.UnityEvent)typeof(EventTrigger).GetField("m_CallEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trigger)).AddListener(action.Invoke);
+        return trigger;
+    }
+
     public static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 
     /// <summary>Clicks the bag slot holding that item.</summary>

@@ -411,9 +411,9 @@ public class PartsTests
         var done = new System.Collections.Generic.List<string>();
         op.m_AnimInfos = new[]
         {
-            new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = car.rectTransform, m_Value = new Vector3(100, 0, 0), m_Time = 1, m_CallBack = Call(() => done.Add("car")) },
+            new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = car.rectTransform, m_Value = new Vector3(100, 0, 0), m_Time = 1, m_CallBack = Game.Listen(new EventTrigger(), () => done.Add("car")) },
             // the sign's turn ends first (at 0.7 s), and its own callback runs
-            new AnimationInfo { m_AnimType = AnimType.Rotate, m_Trans = sign.rectTransform, m_Value = new Vector3(0, 0, 90), m_Time = 0.5f, m_Delay = 0.2f, m_CallBack = Call(() => done.Add("sign")) },
+            new AnimationInfo { m_AnimType = AnimType.Rotate, m_Trans = sign.rectTransform, m_Value = new Vector3(0, 0, 90), m_Time = 0.5f, m_Delay = 0.2f, m_CallBack = Game.Listen(new EventTrigger(), () => done.Add("sign")) },
         };
         Host.Run(0.1f);
         Click(op);
@@ -432,12 +432,5 @@ public class PartsTests
         // the prize is given once, when the animation completes
         Assert.Single(Host.Children(Game.Bag.m_VerticalTrans), t => t.gameObject.activeSelf && t.GetComponent<BagItem>().m_Info.m_ItemName == Prize);
         Game.NoErrors();
-    }
-
-    static EventTrigger Call(Action action)
-    {
-        var e = new EventTrigger();
-        ((UnityEngine.Events.UnityEvent)typeof(EventTrigger).GetField("m_CallEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e)).AddListener(action.Invoke);
-        return e;
     }
 }
