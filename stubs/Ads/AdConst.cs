@@ -1,4 +1,4 @@
-// Stand-in for the game's ad ids (AdConst, kept out of the first commit): every id empty, so AdUtil skips each
+// Stand-in for the game's ad ids (AdConst): every id empty, so AdUtil skips each
 // network (`IsNull()`); NormalAdCd is the seconds between two interstitials.
 public static class AdConst
 {

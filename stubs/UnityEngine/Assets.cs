@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset bundles: a bundle is a folder (the manifest a file); see notes/prefab.md.
+// Stand-in for Unity's asset bundles: a bundle is a folder (the manifest a file).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's prefab assets and Instantiate: builds a prefab from the game class named after it plus
-// its optional N.json (see notes/prefab.md), and deep-copies GameObject trees.
+// its optional JSON file of the same name, and deep-copies GameObject trees.
 using System;
 using System.Collections;
 using System.Collections.Generic;
