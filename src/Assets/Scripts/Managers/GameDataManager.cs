@@ -224,16 +224,16 @@ public static class GameDataManager
         }
     }
 
-    public static bool GetOperation(string m_key)
+    public static bool GetOperation(string key)
     {
-        bool m_value = false;
-        m_OperationDic.TryGetValue(m_key, out m_value);
-        return m_value;
+        bool value = false;
+        m_OperationDic.TryGetValue(key, out value);
+        return value;
     }
 
-    public static void SetOperation(string m_key)
+    public static void SetOperation(string key)
     {
-        m_OperationDic[m_key] = true;
+        m_OperationDic[key] = true;
     }
 
     public static void ClearOperation()
@@ -387,10 +387,9 @@ public static class GameDataManager
 
     public static void IsAddCollect(string Key)
     {
-        int m_value = int.Parse(GetCollectData(Key, "1"));
-        m_value++;
-        string m_str = m_value.ToString();
-        SaveCollect(Key, m_str);
+        int count = int.Parse(GetCollectData(Key, "1"));
+        count++;
+        SaveCollect(Key, count.ToString());
     }
 
 }
