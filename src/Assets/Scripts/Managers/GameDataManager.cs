@@ -204,9 +204,8 @@ public static class GameDataManager
 
         float DistanceX = Mathf.Abs(pointV.x - jumpV.x);
         float DistanceY = Mathf.Abs(pointV.y - jumpV.y);
-        float MissileSpeed = 320;
-        float JumpTime = DistanceX < DistanceY ? DistanceY / MissileSpeed : DistanceX / MissileSpeed;
-        return JumpTime;
+        float JumpSpeed = 320;
+        return DistanceX < DistanceY ? DistanceY / JumpSpeed : DistanceX / JumpSpeed;
     }
 
     public static void RefreshAllGold()
