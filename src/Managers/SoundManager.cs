@@ -88,7 +88,7 @@ public class SoundManager : MonoBehaviour
         global::SoundName soundName = (global::SoundName)System.Enum.Parse(typeof(global::SoundName), SoundName);
         if (!m_ACDic.TryGetValue(soundName, out AudioClip audioClip))
         {
-            audioClip = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
+            audioClip = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName);
             m_ACDic.Add(soundName, audioClip);
         }
         m_ASEffect.PlayOneShot(audioClip);
