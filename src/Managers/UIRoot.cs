@@ -283,7 +283,7 @@ public class UIRoot : MonoBehaviour
         else
         {
             m_LoadingBg.color = Color.clear;
-            FinishCallBack += () => { (m_FadeLoadingTweener as Tween).OnComplete(null); };
+            FinishCallBack += () => { m_FadeLoadingTweener.OnComplete(null); };
             m_FadeLoadingTweener.OnComplete(FinishCallBack);
             m_FadeLoadingTweener.PlayForward();
         }
@@ -300,7 +300,7 @@ public class UIRoot : MonoBehaviour
         }
         else
         {
-            FinishCallBack += () => { (m_FadeLoadingTweener as Tween).OnRewind(null); };
+            FinishCallBack += () => { m_FadeLoadingTweener.OnRewind(null); };
             m_FadeLoadingTweener.OnRewind(FinishCallBack);
             m_FadeLoadingTweener.PlayBackwards();
         }
