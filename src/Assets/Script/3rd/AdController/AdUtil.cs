@@ -1028,8 +1028,6 @@ public class AdUtil : MonoBehaviour
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
         Debug.Log("=============admob 激励 奖励=================");
         callbackQueue.Enqueue(delegate
         {
