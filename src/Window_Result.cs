@@ -72,12 +72,12 @@ public class Window_Result : WindowBase
         if (NowMission > GameDataManager.Mission)
         {
             GameDataManager.Mission = NowMission;
-            int NewNamu = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 2;
+            int NextLevel = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 2;
             if (StartTalkingData.Instance != null)
             {
-                StartTalkingData.Instance.SetLevel(NewNamu);
+                StartTalkingData.Instance.SetLevel(NextLevel);
             }
-            Debug.Log("升级   " + NewNamu);
+            Debug.Log("升级   " + NextLevel);
         }
 
         PassLevelPanel.SetActive(false);
