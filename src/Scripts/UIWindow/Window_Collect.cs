@@ -37,20 +37,20 @@ public class Window_Collect : WindowBase
         for (int i = 0; i < m_LockCollect.Length; i++)
         {
             int index = i;
-            Button UnLockCollectBtn = m_LockCollect[index].gameObject.GetComponent<Button>();
-            if (UnLockCollectBtn == null)
-                UnLockCollectBtn = m_LockCollect[index].gameObject.AddComponent<Button>();
-            UnLockCollectBtn.onClick.AddListener(() => 
+            Button LockCollectBtn = m_LockCollect[index].gameObject.GetComponent<Button>();
+            if (LockCollectBtn == null)
+                LockCollectBtn = m_LockCollect[index].gameObject.AddComponent<Button>();
+            LockCollectBtn.onClick.AddListener(() => 
             { Btn_LockClick(index); 
             });
         }
         for (int i = 0; i < m_UnLockCollect.Length; i++)
         {
             int index = i;
-            Button LockCollectBtn = m_UnLockCollect[index].gameObject.GetComponent<Button>();
-            if (LockCollectBtn == null)
-                LockCollectBtn = m_UnLockCollect[index].gameObject.AddComponent<Button>();
-            LockCollectBtn.onClick.AddListener(() =>
+            Button UnLockCollectBtn = m_UnLockCollect[index].gameObject.GetComponent<Button>();
+            if (UnLockCollectBtn == null)
+                UnLockCollectBtn = m_UnLockCollect[index].gameObject.AddComponent<Button>();
+            UnLockCollectBtn.onClick.AddListener(() =>
             {
                 Btn_UnLockClick(index);
             });
