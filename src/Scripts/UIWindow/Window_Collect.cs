@@ -100,7 +100,7 @@ public class Window_Collect : WindowBase
     }
     public void UnLockCollect()
     {
-        int time = 0;
+        int unlockedCount = 0;
         for (int i = 0; i < m_Collect.Length; i++)
         {
             if (GameDataManager.GetSetttingData("Collect" + i, false))
@@ -116,11 +116,11 @@ public class Window_Collect : WindowBase
                
                 m_LockCollect[i].gameObject.SetActive(false);
                 m_UnLockCollect[i].raycastTarget = true;
-                time++;
+                unlockedCount++;
             }
         }
         AllCollectCount.text = m_Collect.Length.ToString();
-        UnLockCollectCount.text = time.ToString();
+        UnLockCollectCount.text = unlockedCount.ToString();
     }
     public void Btn_LockClick(int index)
     {
