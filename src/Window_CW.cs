@@ -192,8 +192,7 @@ public class Window_CW : WindowBase
             {
                 if (isSucc)
                 {
-                    System.Action PrepareSkip = YesSkip;
-                    PrepareSkip();
+                    YesSkip();
                     Debug.Log("跳过成功");
                 }
             }, false);
