@@ -273,7 +273,7 @@ public class Window_CW : WindowBase
     /// <summary>
     /// 显示材料不足提示
     /// </summary>
-    public void GoShopYes(System.Action m_CloseCallBack)
+    public void GoShopYes(System.Action CloseCallBack)
     {
 
         m_CWTitleText.SetText(TextID.TipNotEnough);
@@ -282,7 +282,7 @@ public class Window_CW : WindowBase
         OpenCWYesNo();
         m_YesCallback += () =>
           {
-              WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store).m_CloseCallBack = m_CloseCallBack;
+              WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store).m_CloseCallBack = CloseCallBack;
           };
     }
 
