@@ -339,7 +339,7 @@ public class Window_AlreadyBuyTip : WindowBase
 
     public void NowUnlockImage(string ID)
     {
-        nowMisAreadyBuyTipIDs.Add(ID.ToString());
+        nowMisAreadyBuyTipIDs.Add(ID);
         ShowImage(nowIndex);
 
         if (nowMisAreadyBuyTipIDs.Count > 0)
@@ -374,7 +374,7 @@ public class Window_AlreadyBuyTip : WindowBase
     {
         for (int i = 0; i < nowMisAreadyBuyTipIDs.Count; i++)
         {
-            if (nowMisAreadyBuyTipIDs[i].Equals(id.ToString()))
+            if (nowMisAreadyBuyTipIDs[i].Equals(id))
             {
                 ShowImage(i);
                 nowIndex = i;
