@@ -55,10 +55,10 @@ public class TipManager : MonoBehaviour
 
         m_TipData = tipData;
 
-        string ResourcesJson = FileManager.ReadFile("GameTips");
+        string GameTipsJson = FileManager.ReadFile("GameTips");
         try
         {
-            m_GameTips = JsonUtility.FromJson<Serialization<string>>(ResourcesJson).ToList();
+            m_GameTips = JsonUtility.FromJson<Serialization<string>>(GameTipsJson).ToList();
         }
         catch (System.Exception ex)
         {
