@@ -37,20 +37,20 @@ public class Window_Collect : WindowBase
         for (int i = 0; i < m_LockCollect.Length; i++)
         {
             int index = i;
-            Button UnLockCollectBtn = m_LockCollect[index].gameObject.GetComponent<Button>();
-            if (UnLockCollectBtn == null)
-                UnLockCollectBtn = m_LockCollect[index].gameObject.AddComponent<Button>();
-            UnLockCollectBtn.onClick.AddListener(() => 
+            Button LockCollectBtn = m_LockCollect[index].gameObject.GetComponent<Button>();
+            if (LockCollectBtn == null)
+                LockCollectBtn = m_LockCollect[index].gameObject.AddComponent<Button>();
+            LockCollectBtn.onClick.AddListener(() => 
             { Btn_LockClick(index); 
             });
         }
         for (int i = 0; i < m_UnLockCollect.Length; i++)
         {
             int index = i;
-            Button LockCollectBtn = m_UnLockCollect[index].gameObject.GetComponent<Button>();
-            if (LockCollectBtn == null)
-                LockCollectBtn = m_UnLockCollect[index].gameObject.AddComponent<Button>();
-            LockCollectBtn.onClick.AddListener(() =>
+            Button UnLockCollectBtn = m_UnLockCollect[index].gameObject.GetComponent<Button>();
+            if (UnLockCollectBtn == null)
+                UnLockCollectBtn = m_UnLockCollect[index].gameObject.AddComponent<Button>();
+            UnLockCollectBtn.onClick.AddListener(() =>
             {
                 Btn_UnLockClick(index);
             });
@@ -100,7 +100,7 @@ public class Window_Collect : WindowBase
     }
     public void UnLockCollect()
     {
-        int time = 0;
+        int unlockedCount = 0;
         for (int i = 0; i < m_Collect.Length; i++)
         {
             if (GameDataManager.GetSetttingData("Collect" + i, false))
@@ -116,11 +116,11 @@ public class Window_Collect : WindowBase
                
                 m_LockCollect[i].gameObject.SetActive(false);
                 m_UnLockCollect[i].raycastTarget = true;
-                time++;
+                unlockedCount++;
             }
         }
         AllCollectCount.text = m_Collect.Length.ToString();
-        UnLockCollectCount.text = time.ToString();
+        UnLockCollectCount.text = unlockedCount.ToString();
     }
     public void Btn_LockClick(int index)
     {
