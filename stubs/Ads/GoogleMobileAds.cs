@@ -29,11 +29,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public static class MobileAds
     {
@@ -89,7 +85,7 @@ namespace GoogleMobileAds.Api
         public void TestFinish(bool rewarded)
         {
             m_Loaded = false;
-            if (rewarded) OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            if (rewarded) OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
