@@ -55,7 +55,7 @@ public class Mission5 : MissionBase
             if(!isFail)
             {
                 WaterBar -= Time.deltaTime * WaterSpeed;
-                WaterNowTargetValue = (float)WaterBar / 10;
+                WaterNowTargetValue = WaterBar / 10;
                 WaterImage.fillAmount = Mathf.Lerp(WaterImage.fillAmount, WaterNowTargetValue, speed);
                 if (WaterBar < 0.1f)
                 {
