@@ -75,11 +75,11 @@ public class Mission3 : MissionBase
     {
         Chat.DOComplete();
         ChatCover.DOComplete();
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (windowo.IsSelect("BagM3Item4"))
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("BagM3Item4"))
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM3Item4");
+            bag.DeleteItem("BagM3Item4");
             IceBox.enabled = false;
             Umbrella.enabled = false;
             if (GameDataManager.GetOperation("M3ChangeWeather"))
@@ -121,9 +121,9 @@ public class Mission3 : MissionBase
                 DoFail("M3NoUmbrella");
             }
         }
-        else if (windowo.IsSelect("BagM3Item1"))
+        else if (bag.IsSelect("BagM3Item1"))
         {
-            windowo.DeleteItem("BagM3Item1");
+            bag.DeleteItem("BagM3Item1");
             GameDataManager.SetOperation("PutBagM3Item1");
             IceBox.sprite = IceBox2;
             IceShovel.DOFade(1, 0.5f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
@@ -132,9 +132,9 @@ public class Mission3 : MissionBase
             });
 
         }
-        else if (windowo.IsSelect("BagM3Item3"))
+        else if (bag.IsSelect("BagM3Item3"))
         {
-            windowo.DeleteItem("BagM3Item3");
+            bag.DeleteItem("BagM3Item3");
             GameDataManager.SetOperation("PutBagM3Item3");
             Umbrella.enabled = true;
         }

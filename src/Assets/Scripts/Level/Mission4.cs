@@ -68,10 +68,10 @@ public class Mission4 : MissionBase
 
     public override void Btn_Boss()
     {
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (windowo.IsSelect("BagM4Item1"))
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("BagM4Item1"))
         {
-            windowo.DeleteItem("BagM4Item1");
+            bag.DeleteItem("BagM4Item1");
             DoFail("M4BossFire");
         }
         else
@@ -84,10 +84,10 @@ public class Mission4 : MissionBase
 
     public void Btn_Chicken()
     {
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (windowo.IsSelect("BagM4Item1"))
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("BagM4Item1"))
         {
-            windowo.DeleteItem("BagM4Item1");
+            bag.DeleteItem("BagM4Item1");
             GameDataManager.SetOperation("UseBagM4Item1");
             BtnChicken.InVisiable();
             GetBagM4Item2.SetActive(true);
@@ -103,10 +103,10 @@ public class Mission4 : MissionBase
 
     public void Btn_Pancakes()
     {
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         if (IsHasItem)
         {
-            if (windowo.IsSelect("BagM4Item1"))
+            if (bag.IsSelect("BagM4Item1"))
             {
                 if (PropID == 4)
                 {
@@ -118,10 +118,10 @@ public class Mission4 : MissionBase
                     PropID = 7;
                     BtnPancake.sprite = PancakeSprites[2];
                 }
-                windowo.DeleteItem("BagM4Item1");
+                bag.DeleteItem("BagM4Item1");
 
             }
-            else if (windowo.IsSelect("BagM4Item3"))
+            else if (bag.IsSelect("BagM4Item3"))
             {
                 if (PropID == 4)
                 {
@@ -133,29 +133,29 @@ public class Mission4 : MissionBase
                     PropID = 7;
                     BtnPancake.sprite = PancakeSprites[2];
                 }
-                windowo.DeleteItem("BagM4Item3");
+                bag.DeleteItem("BagM4Item3");
 
             }
             else
             {
                 if (PropID == 4)
                 {
-                    windowo.GetItem(GameDataManager.GetItemInfo("BagM4Item4"));
+                    bag.GetItem(GameDataManager.GetItemInfo("BagM4Item4"));
                     IsHasItem = false;
                 }
                 else if (PropID == 5)
                 {
-                    windowo.GetItem(GameDataManager.GetItemInfo("BagM4Item5"));
+                    bag.GetItem(GameDataManager.GetItemInfo("BagM4Item5"));
                     IsHasItem = false;
                 }
                 else if (PropID == 6)
                 {
-                    windowo.GetItem(GameDataManager.GetItemInfo("BagM4Item6"));
+                    bag.GetItem(GameDataManager.GetItemInfo("BagM4Item6"));
                     IsHasItem = false;
                 }
                 else if (PropID == 7)
                 {
-                    windowo.GetItem(GameDataManager.GetItemInfo("BagM4Item7"));
+                    bag.GetItem(GameDataManager.GetItemInfo("BagM4Item7"));
                     if (!GameDataManager.GetOperation("GetBagM4Item7"))
                     {
                         GameDataManager.SetOperation("GetBagM4Item7");
@@ -168,33 +168,33 @@ public class Mission4 : MissionBase
         else
         {
 
-            if (windowo.IsSelect("BagM4Item4"))
+            if (bag.IsSelect("BagM4Item4"))
             {
-                windowo.DeleteItem("BagM4Item4");
+                bag.DeleteItem("BagM4Item4");
                 PropID = 4;
                 BtnPancake.sprite = PancakeSprites[3];
                 IsHasItem = true;
                 BtnPancake.Show();
             }
-            else if (windowo.IsSelect("BagM4Item5"))
+            else if (bag.IsSelect("BagM4Item5"))
             {
-                windowo.DeleteItem("BagM4Item5");
+                bag.DeleteItem("BagM4Item5");
                 PropID = 5;
                 BtnPancake.sprite = PancakeSprites[0];
                 IsHasItem = true;
                 BtnPancake.Show();
             }
-            else if (windowo.IsSelect("BagM4Item6"))
+            else if (bag.IsSelect("BagM4Item6"))
             {
-                windowo.DeleteItem("BagM4Item6");
+                bag.DeleteItem("BagM4Item6");
                 PropID = 6;
                 BtnPancake.sprite = PancakeSprites[1];
                 IsHasItem = true;
                 BtnPancake.Show();
             }
-            else if (windowo.IsSelect("BagM4Item7"))
+            else if (bag.IsSelect("BagM4Item7"))
             {
-                windowo.DeleteItem("BagM4Item7");
+                bag.DeleteItem("BagM4Item7");
                 PropID = 7;
                 BtnPancake.sprite = PancakeSprites[2];
                 IsHasItem = true;
@@ -206,11 +206,11 @@ public class Mission4 : MissionBase
 
     public void Btn_Ground()
     {
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (windowo.IsSelect("BagM4Item2"))
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("BagM4Item2"))
         {
             SoundManager.Instance.PlayEffect(SoundName.effect_ChickenHurt);
-            windowo.DeleteItem("BagM4Item2");
+            bag.DeleteItem("BagM4Item2");
             GameDataManager.SetOperation("UseBagM4Item2");
             Hen.DOFade(1, 0.5f).SetLoops(2, LoopType.Yoyo);
             HenFire.DOFade(1, 0.5f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
@@ -221,11 +221,11 @@ public class Mission4 : MissionBase
     }
     public void Btn_Man()
     {
-        var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (windowo.IsSelect("BagM4Item7"))
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("BagM4Item7"))
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM4Item7");
+            bag.DeleteItem("BagM4Item7");
             if (GameDataManager.GetOperation("SetGroundItem"))
             {
                 DoFail("M4Slip");
@@ -246,10 +246,10 @@ public class Mission4 : MissionBase
                 }
             }
         }
-        else if (windowo.IsSelect("BagM4Item4"))
+        else if (bag.IsSelect("BagM4Item4"))
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM4Item4");
+            bag.DeleteItem("BagM4Item4");
             if (GameDataManager.GetOperation("SetGroundItem"))
             {
                 DoFail("M4Slip");
@@ -269,10 +269,10 @@ public class Mission4 : MissionBase
 
 
         }
-        else if (windowo.IsSelect("BagM4Item5"))
+        else if (bag.IsSelect("BagM4Item5"))
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM4Item5");
+            bag.DeleteItem("BagM4Item5");
             if (GameDataManager.GetOperation("SetGroundItem"))
             {
                 DoFail("M4Slip");
@@ -292,10 +292,10 @@ public class Mission4 : MissionBase
 
 
         }
-        else if (windowo.IsSelect("BagM4Item6"))
+        else if (bag.IsSelect("BagM4Item6"))
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM4Item6");
+            bag.DeleteItem("BagM4Item6");
             if (GameDataManager.GetOperation("SetGroundItem"))
             {
                 DoFail("M4Slip");
@@ -315,11 +315,11 @@ public class Mission4 : MissionBase
 
 
         }
-        else if (windowo.IsSelect("BagM4Item1"))
+        else if (bag.IsSelect("BagM4Item1"))
         {
 
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            windowo.DeleteItem("BagM4Item1");
+            bag.DeleteItem("BagM4Item1");
             DoFail("M4ManFire");
         }
         else
@@ -369,8 +369,8 @@ public class Mission4 : MissionBase
         {
             Man.CatRun(new Vector2(460, -86), 3f, () =>
             {
-                var windowo = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-                windowo.Close();
+                var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+                bag.Close();
                 SoundManager.Instance.PlayEffect(SoundName.effect_WomanAngry);
                 CustomerAngry.SetActive(true);
                 CustomerAngryItem[CustomerItemIndex].SetActive(true);
