@@ -65,7 +65,7 @@ public class Mission13 : MissionBase
     bool IsPutSheets;
     bool IsComplete;
     bool HandsUp;
-    bool IsPanel2PutTable;
+    bool IsPanel2TableTaken;
     bool IsPanel2PutChair;
     private float PlayTime = 6;
 
@@ -522,13 +522,13 @@ public class Mission13 : MissionBase
             window_Bag.DeleteItem("BagM13Item2");
             window_Bag.UnSelect();
 
-            IsPanel2PutTable = false;
+            IsPanel2TableTaken = false;
 
             Panel2PutTable.Visiable();
         }
         else if (window_Bag.IsSelect("BagM13Item3"))
         {
-            if (IsPanel2PutTable != true)
+            if (IsPanel2TableTaken != true)
             {
                 window_Bag.DeleteItem("BagM13Item3");
                 if (!GameDataManager.GetOperation("SetBagM13Item3Panel2"))
@@ -546,11 +546,11 @@ public class Mission13 : MissionBase
                 Panel2ChairMan.Visiable();
             }
         }
-        else if (IsPanel2PutTable == false && IsPanel2PutChair == false)
+        else if (IsPanel2TableTaken == false && IsPanel2PutChair == false)
         {
             window_Bag.GetItem(GameDataManager.GetItemInfo("BagM13Item2"), true);
 
-            IsPanel2PutTable = true;
+            IsPanel2TableTaken = true;
             Panel2PutTable.InVisiable();
 
             if (!GameDataManager.GetOperation("GetBagM13Item2"))
