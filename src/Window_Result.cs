@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Window_Result : WindowBase
 {
-    int m_MaxMissionIndex;
+    int m_MissionCount;
 
     /// <summary>
     /// 下一关按钮
@@ -30,7 +30,7 @@ public class Window_Result : WindowBase
     public override void Init(WindowName Name)
     {
         base.Init(Name);
-        m_MaxMissionIndex = System.Enum.GetValues(typeof(MissionName)).Length;
+        m_MissionCount = System.Enum.GetValues(typeof(MissionName)).Length;
         if (GameDataManager.ScreenAspect >= 2)
         {
             SuccessImage.DOAnchorPos(new Vector2(0,-85), 0);

@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour
 
     public static GameManager Instance { get; private set; } 
 
-    private int m_MaxMissionIndex = System.Enum.GetValues(typeof(MissionName)).Length;
+    private int m_MissionCount = System.Enum.GetValues(typeof(MissionName)).Length;
     private int BackMission;
 
     private void Awake()
@@ -114,9 +114,9 @@ public class GameManager : MonoBehaviour
     public void BackToStart()
     {
         BackMission = (int)MissionManager.Instance.m_MissionNow.m_MissionName;
-        if (BackMission >= m_MaxMissionIndex)
+        if (BackMission >= m_MissionCount)
         {
-            BackMission = m_MaxMissionIndex;
+            BackMission = m_MissionCount;
         }
         //关闭当前关卡
         MissionManager.Instance.CloseMissionNow();
