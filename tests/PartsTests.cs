@@ -1,4 +1,4 @@
-// Jobs 43-56: the locks, drags, panels, pops and operations, built in an open level as a prefab holds them.
+// The locks, drags, panels, pops and operations, built in an open level as a prefab holds them.
 using System;
 using System.Linq;
 using System.Reflection;
