@@ -85,7 +85,7 @@ public class LockKlotskiBase : LockBase
         {
             //水平左边界
             int minCol = Item.m_PosX;
-            int col = Item.m_PosX;
+            int maxCol = Item.m_PosX;
             for (int x = Item.m_PosX - 1; x >= 0; x--)
             {
                 if (m_CheckBoard[x, Item.m_PosY] == 1)
@@ -107,13 +107,13 @@ public class LockKlotskiBase : LockBase
                 }
                 else
                 {
-                    col++;
+                    maxCol++;
                 }
             }
 
             //配置拖动边界
             minX = m_trans.anchoredPosition.x - ((Item.m_PosX - minCol) * m_GridSize);
-            maxX = m_trans.anchoredPosition.x + ((col - Item.m_PosX) * m_GridSize);
+            maxX = m_trans.anchoredPosition.x + ((maxCol - Item.m_PosX) * m_GridSize);
 
         }
         else if (Item.m_MoveType == 1) //垂直方向
