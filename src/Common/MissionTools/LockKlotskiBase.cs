@@ -186,9 +186,9 @@ public class LockKlotskiBase : LockBase
             }
             else
             {
-                int set;
-                if (re > 0) { set = Mathf.CeilToInt(re / m_GridSize); } else { set = Mathf.FloorToInt(re / m_GridSize); }
-                m_regionPos.x += set * m_GridSize;
+                int cells;
+                if (re > 0) { cells = Mathf.CeilToInt(re / m_GridSize); } else { cells = Mathf.FloorToInt(re / m_GridSize); }
+                m_regionPos.x += cells * m_GridSize;
                 m_trans.anchoredPosition = m_regionPos;
 
                 //清除key
@@ -197,7 +197,7 @@ public class LockKlotskiBase : LockBase
                     m_CheckBoard[Item.m_PosX + i, Item.m_PosY] = 0;
                 }
                 //更改Item
-                Item.m_PosX += set;
+                Item.m_PosX += cells;
                 //设置key
                 for (int i = 0; i < Item.m_SizeX; i++)
                 {
@@ -217,9 +217,9 @@ public class LockKlotskiBase : LockBase
             }
             else
             {
-                int set;
-                if (re > 0) { set = Mathf.CeilToInt(re / m_GridSize); } else { set = Mathf.FloorToInt(re / m_GridSize); }
-                m_regionPos.y += set * m_GridSize;
+                int cells;
+                if (re > 0) { cells = Mathf.CeilToInt(re / m_GridSize); } else { cells = Mathf.FloorToInt(re / m_GridSize); }
+                m_regionPos.y += cells * m_GridSize;
                 m_trans.anchoredPosition = m_regionPos;
                 //清除key
                 for (int i = 0; i < Item.m_SizeY; i++)
@@ -227,7 +227,7 @@ public class LockKlotskiBase : LockBase
                     m_CheckBoard[Item.m_PosX, Item.m_PosY + i] = 0;
                 }
                 //更改Item
-                Item.m_PosY -= set;
+                Item.m_PosY -= cells;
                 //设置key
                 for (int i = 0; i < Item.m_SizeY; i++)
                 {
