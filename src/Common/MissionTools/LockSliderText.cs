@@ -32,7 +32,7 @@ public class LockSliderText : LockBase
         //记录密码
         m_MyKey[index] = (++m_MyKey[index]) % m_MaxKey;
         //动画
-        Tweener back = m_ContentTrans[index].DOAnchorPosY(m_ItemSpace * m_MyKey[index], 0.1f);
+        Tweener slide = m_ContentTrans[index].DOAnchorPosY(m_ItemSpace * m_MyKey[index], 0.1f);
 
         //检测密码是否正确
         for (int i = 0; i < m_Key.Length; i++)
@@ -40,6 +40,6 @@ public class LockSliderText : LockBase
             if (m_MyKey[i] != m_Key[i]) { return; }
         }
         
-        back.OnComplete(LockOpen);
+        slide.OnComplete(LockOpen);
     }
 }
